@@ -309,9 +309,9 @@ public class Stage : BaseSpawner {
 			// A piece of length 0 or 1 closes the batch and restarts the distance from zero for
 			// the next batch.
 			if(element.lengthMeter == 0 || element.lengthMeter == 1) {			
-				// The post-increment stores i, not i + 1, so the next batch starts again at this
-				// same element.
-				curSequence = i++;
+				// The next batch starts after this element; when none is left, the next call
+				// ends the stage.
+				curSequence = i + 1;
 				nextMeter = 0;
 				break;
 			}

@@ -314,7 +314,7 @@ public class StartScene : MonoBehaviour
         foreach (KeyValuePair<int, UserQuest> pair in PlayerBaseInformationManager.Instance.questList)
         {
             // Restores quest progress locally only; nothing is sent over the network here.
-            Recorder.In.loadProgressQuest(pair.Key, pair.Value.currentStep, pair.Value.questValue, isSendNetworking: false);
+            Recorder.In.loadProgressQuest(pair.Key, pair.Value.currentStep, pair.Value.questValue, false);
         }
 
         PlayerBaseInformationManager.Instance.maxScores = PlayerStatusManager.Instance.getValue<int[]>(PlayerStatusManager.PlayerStatus.maxScores);

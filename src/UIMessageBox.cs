@@ -80,7 +80,7 @@ public class UIMessageBox : MonoBehaviour {
 		return instance.checkShow();
 	}
 	
-	public static void showOk ( string message, string okButton, buttonClick okButtonClick )
+	public static void showOk ( string message, string okButton, buttonClick okButtonClick = null )
 	{
 		if ( null == instance )
 			return;
@@ -91,7 +91,7 @@ public class UIMessageBox : MonoBehaviour {
 		instance.ShowMessageBox();
 	}
 	
-	public static void showOkCanel ( string message, string okButton, string cancelButton, buttonClick okButtonClick, buttonClick cancelButtonClick )
+	public static void showOkCanel ( string message, string okButton, string cancelButton, buttonClick okButtonClick, buttonClick cancelButtonClick = null )
 	{
 		if ( null == instance )
 			return;
@@ -468,7 +468,7 @@ public class UIMessageBoxImage : UIMessageBox {
 		instance.ShowMessageBox(tex2d, okButton, string.Empty, okButtonClick, null);
 	}
 	
-	public static void showOkCanel ( Texture2D tex2d, string okButton, string cancelButton, buttonClick okButtonClick, buttonClick cancelButtonClick )
+	public static void showOkCanel ( Texture2D tex2d, string okButton, string cancelButton, buttonClick okButtonClick, buttonClick cancelButtonClick = null )
 	{
 		if ( null == instance )
 			return;

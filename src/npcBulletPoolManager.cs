@@ -250,9 +250,9 @@ public class npcBulletPoolManager : MonoBehaviour
 		for( NpcBulletColor bulletColor = NpcBulletColor.Blue; bulletColor <= NpcBulletColor.Yellow; bulletColor++ )
 		{
 			List<tk2dSpriteAnimationClip> addClipList = new List<tk2dSpriteAnimationClip>();
-			// Only names Circle through Type5 get a clip. Any later name would index past the end
-			// of the inner list in setBulletClip.
-			for( NpcBulletNames bulletName = NpcBulletNames.Circle; bulletName <= NpcBulletNames.Type5; bulletName++ )
+			// Every name gets a clip, the Double names after Type5 too, so setBulletClip can index
+			// any bullet that gets spawned.
+			for( NpcBulletNames bulletName = NpcBulletNames.Circle; bulletName <= NpcBulletNames.DoubleCircle; bulletName++ )
 			{
 				sb.Length = 0;
 				sb.AppendFormat("R_{0}_{1}", bulletColor, bulletName);				

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Stage clear animation: its children stay hidden until directionStart shows them.
+/// </summary>
+public class StageClearDirection : MonoBehaviour
+{
+	[HideInInspector]public bool isPlaying = false;
+
+	public void directionStart()
+	{
+		isPlaying = true;
+		for(int i = 0; i < transform.childCount; i++)
+		{
+			transform.GetChild(i).gameObject.SetActive(true);
+		}
+		Animation anim = GetComponent<Animation>();
+		if(anim != null)
+		{
+			anim.Play();
+		}
+	}
+}

@@ -1,0 +1,39 @@
+// Stand-in for the MasterAudio plugin's BGM player. Not the real library: there is no sound device; it keeps
+// the playlists and which playlist and clip are playing.
+using System.Collections.Generic;
+
+public static class MasterAudio
+{
+	static readonly Dictionary<string, List<string>> playlists = new Dictionary<string, List<string>>();
+
+	public static string PlayingPlaylist { get; private set; }
+	public static string PlayingClip { get; private set; }
+
+	public static void CreatePlaylist(string playlistName, IList<string> clipNames)
+	{
+		playlists[playlistName] = new List<string>(clipNames);
+	}
+
+	public static bool HasPlaylist(string playlistName)
+	{
+		return playlists.ContainsKey(playlistName);
+	}
+
+	/// <summary>Plays the clip at clipIndex of a known playlist; an unknown playlist changes nothing.</summary>
+	public static void StartPlaylist(string playlistName, int clipIndex, bool loop)
+	{
+		List<string> clips;
+		if (!playlists.TryGetValue(playlistName, out clips))
+		{
+			return;
+		}
+		PlayingPlaylist = playlistName;
+		PlayingClip = clipIndex >= 0 && clipIndex < clips.Count ? clips[clipIndex] : null;
+	}
+
+	public static void StopPlaylist()
+	{
+		PlayingPlaylist = null;
+		PlayingClip = null;
+	}
+}
