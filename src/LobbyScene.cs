@@ -579,6 +579,7 @@ public class LobbyScene : MonoBehaviour
         if(firstFlag)
         {
             EclipseLibManager.Instance.InAppInit(PlayerBaseInformationManager.Instance.USER_ID, false);
+            StartCoroutine(NetworkModule.NetworkManager.Instance.sendData(NetworkModule.PacketInfo.load_event));
         }
 
         ShowAtLastPacket();
@@ -894,6 +895,7 @@ public class LobbyScene : MonoBehaviour
             {
                 PlayerBaseInformationManager.Instance.AP = Constants.COUNT_AP_MAX;
                 PlayerBaseInformationManager.Instance.ApChargeTime = 0.0;
+                UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.ap);
             }
         }
         

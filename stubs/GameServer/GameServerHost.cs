@@ -22,7 +22,7 @@ namespace GameServer
 
 		class Account
 		{
-			public int id, exp, cash = 100, gold = 1000, ap = 10, inventorySize = 20, adCount, nextUid = 1;
+			public int id, exp, cash = 100, gold = 1000, ap = 5 /* Constants.COUNT_AP_MAX */, inventorySize = 20, adCount, nextUid = 1;
 			public string name, uniqueId, key, email;
 			public bool loggedIn;
 			public int[] record = new int[3];
@@ -121,7 +121,7 @@ namespace GameServer
 					a.key = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
 					a.artifacts[0] = 0;
 					for (int i = 1; i < ArtifactSlots; i++) a.artifacts[i] = -1;
-					a.postals[1] = new string[] { "1", "0", "6", "1", "0", "100", (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400).ToString() };
+					a.postals[1000] = new string[] { "1000", "0", "6", "1", "0", "100", (DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * 86400).ToString() };
 					accounts[a.id] = a;
 					return new Dictionary<string, object> { { "result", 0 }, { "data", new object[] { a.key, a.id } } };
 				}
@@ -143,7 +143,7 @@ namespace GameServer
 					r["user_id"] = a.id; r["exp"] = a.exp; r["cash"] = a.cash; r["gold"] = a.gold;
 					r["inventory_size"] = a.inventorySize; r["max_stage_difficulty"] = 0; r["ap"] = a.ap; r["remain_second"] = 0;
 					r["charac_count"] = 1;
-					r["charac_info"] = new object[] { new Dictionary<string, object> { { "charac_id", 0 }, { "charac_level", 1 } } };
+					r["charac_info"] = new object[] { new Dictionary<string, object> { { "charac_id", 1 }, { "charac_level", 1 } } };
 					break;
 				case "load_inventory":
 					// items {uid, index, grade, exp}, weapon slot uids, artifact slot uids, lobby item counts
