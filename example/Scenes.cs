@@ -83,8 +83,8 @@ public static partial class Scenes
 	{
 		box.buttonGroup = Add<UIGroupAutoResizing>("buttonGroup", box.gameObject);
 		box.messageBoxPanel.gameObject.SetActive(false);
-		foreach (Component c in new Component[] { box.messageLabel, box.okButtonSprite, box.cancelButtonSprite, box.okButtonLabel, box.cancelButtonLabel })
-			c.transform.parent = box.messageBoxPanel.transform;
+		foreach (FieldInfo f in box.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.GetValue(box) is Component c && c != box.messageBoxPanel && c != box.buttonGroup) c.transform.parent = box.messageBoxPanel.transform;
 		box.okButtonSprite.gameObject.name = prefix + "Ok";
 		box.cancelButtonSprite.gameObject.name = prefix + "Cancel";
 		Button(box.okButtonSprite.gameObject, box, "onOkButtonClick");
