@@ -38,11 +38,6 @@ public enum GpgLeaderBoardType
 /// </summary>
 public static class CartonGpgHelper
 {
-	/// <summary>
-	/// The stage being played, taken when a stage loads.
-	/// </summary>
-	public static StageLevelInfo stageLevelInfo;
-
 	public static void SignIn(bool isSilentMode)
 	{
 		if (GetSignInState())
@@ -63,7 +58,6 @@ public static class CartonGpgHelper
 
 	public static void SetStageLevelInfo()
 	{
-		stageLevelInfo = SceneManager.getStageLevelInfo();
 	}
 
 	public static void ShowAchievementsUI()

@@ -2,24 +2,19 @@
 /// What an item index is in the item table.
 /// </summary>
 public class InventoryBaseItem {
-	public	ItemElement	element;
-	public	int			index;
 	public	ItemType	type;
 
 	public InventoryBaseItem(ItemElement element) {
-		this.element	= element;
 		if (element != null) {
-			index	= element._index;
 			type	= element._type;
 		}
 	}
 }
 
 /// <summary>
-/// An item as the UI shows it: its table entry and the player's uid, grade, exp and amount.
+/// An item as the UI shows it: its type and the player's uid, grade, exp and amount.
 /// </summary>
 public class InventoryGameItem {
-	public	InventoryBaseItem	baseItem;
 	public	ItemType			currentType;
 	public	int					uid;
 	public	int					index;
@@ -28,7 +23,6 @@ public class InventoryGameItem {
 	public	int					exp;
 
 	public InventoryGameItem(InventoryBaseItem baseItem, ItemType type, int uid, int index, int grade, int count) {
-		this.baseItem		= baseItem;
 		this.currentType	= type;
 		this.uid			= uid;
 		this.index			= index;

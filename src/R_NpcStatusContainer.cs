@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
-/// NPC status table from AssetDatas/R_NpcStatusContainer; setNextStage picks the rows for the stage
-/// about to run.
+/// NPC status table; setNextStage is told of the stage about to run (it keeps nothing).
 /// </summary>
 public class R_NpcStatusContainer
 {
@@ -21,10 +20,7 @@ public class R_NpcStatusContainer
 		}
 	}
 
-	public StageLevelInfo curStage;
-
 	public void setNextStage(StageLevelInfo info)
 	{
-		curStage = info;
 	}
 }

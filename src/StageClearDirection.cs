@@ -5,11 +5,8 @@ using UnityEngine;
 /// </summary>
 public class StageClearDirection : MonoBehaviour
 {
-	[HideInInspector]public bool isPlaying = false;
-
 	public void directionStart()
 	{
-		isPlaying = true;
 		for(int i = 0; i < transform.childCount; i++)
 		{
 			transform.GetChild(i).gameObject.SetActive(true);

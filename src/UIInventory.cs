@@ -101,7 +101,6 @@ public class UIInventory : MonoBehaviour {
 			if (storageSlots[i] == null) {
 				continue;
 			}
-			storageSlots[i].index = i;
 			storageSlots[i].UpdateUI(i < storage.items.Count ? storage.items[i] : null, i < storage.items.Count && storage.items[i].uid == _selectedUid);
 		}
 		if (storageCountLabel != null) {

@@ -5,15 +5,10 @@ using UnityEngine;
 /// else selects it and shows the item menu.
 /// </summary>
 public class UIInventoryStorageSlot : MonoBehaviour {
-	public int index = -1;
 	public UIEquipmentIcon icon;
 	public GameObject selectMarker;
 
 	private InventoryGameItem _item = null;
-
-	public InventoryGameItem GetItem() {
-		return _item;
-	}
 
 	public void UpdateUI(InventoryGameItem item, bool selected) {
 		_item = item;

@@ -17,14 +17,12 @@ public class RecycleItem {
 public class UIScrollViewRecycleViewer : MonoBehaviour {
 	public List<RecycleItem> items = new List<RecycleItem>();
 	public int count = 0;
-	public int lineCount = 1;		// rows to a line of the grid
 	public Action afterForceUpdateAllItemAction;
 
 	private Action<RecycleItem> _onIndexChanged;
 
 	public void initialize(int count, int lineCount, Action<RecycleItem> onIndexChanged, bool resetPosition) {
 		this.count = count;
-		this.lineCount = lineCount;
 		_onIndexChanged = onIndexChanged;
 
 		items.Clear();

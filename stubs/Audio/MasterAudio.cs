@@ -7,7 +7,6 @@ public static class MasterAudio
 	static readonly Dictionary<string, List<string>> playlists = new Dictionary<string, List<string>>();
 
 	public static string PlayingPlaylist { get; private set; }
-	public static string PlayingClip { get; private set; }
 
 	public static void CreatePlaylist(string playlistName, IList<string> clipNames)
 	{
@@ -22,18 +21,10 @@ public static class MasterAudio
 	/// <summary>Plays the clip at clipIndex of a known playlist; an unknown playlist changes nothing.</summary>
 	public static void StartPlaylist(string playlistName, int clipIndex, bool loop)
 	{
-		List<string> clips;
-		if (!playlists.TryGetValue(playlistName, out clips))
+		if (!playlists.ContainsKey(playlistName))
 		{
 			return;
 		}
 		PlayingPlaylist = playlistName;
-		PlayingClip = clipIndex >= 0 && clipIndex < clips.Count ? clips[clipIndex] : null;
-	}
-
-	public static void StopPlaylist()
-	{
-		PlayingPlaylist = null;
-		PlayingClip = null;
 	}
 }

@@ -6,7 +6,6 @@ public class EclipseLibManager
 {
 	static EclipseLibManager instance;
 
-	public int userId;
 	public string payload;
 
 	public static EclipseLibManager Instance
@@ -23,7 +22,6 @@ public class EclipseLibManager
 
 	public void InAppInit(int userId, bool isTest)
 	{
-		this.userId = userId;
 	}
 
 	public void setPayload(string payload)

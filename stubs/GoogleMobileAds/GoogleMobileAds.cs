@@ -7,11 +7,8 @@ namespace GoogleMobileAds.Api
 {
 	public static class MobileAds
 	{
-		public static string appId;
-
 		public static void Initialize(string appId)
 		{
-			MobileAds.appId = appId;
 		}
 	}
 

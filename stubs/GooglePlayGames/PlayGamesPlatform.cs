@@ -9,21 +9,16 @@ namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public bool savedGamesEnabled;
-
 		public class Builder
 		{
-			bool savedGames;
-
 			public Builder EnableSavedGames()
 			{
-				savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration { savedGamesEnabled = savedGames };
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}
@@ -37,7 +32,6 @@ namespace GooglePlayGames
 
 		public static bool DebugLogEnabled;
 
-		public PlayGamesClientConfiguration configuration;
 		public string localUserName;
 		/// <summary>Achievement id -> percent reported (100 = unlocked).</summary>
 		public readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
@@ -60,7 +54,6 @@ namespace GooglePlayGames
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			Instance.configuration = configuration;
 		}
 
 		public static PlayGamesPlatform Activate()

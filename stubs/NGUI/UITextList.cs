@@ -8,6 +8,4 @@ public class UITextList : MonoBehaviour
 	public readonly List<string> lines = new List<string>();
 
 	public void Add(string text) { lines.Add(text); }
-
-	public void Clear() { lines.Clear(); }
 }

@@ -12,7 +12,6 @@ namespace HutongGames.PlayMaker
 		public GameObject Owner;
 
 		public Fsm() { }
-		public Fsm(GameObject owner) { Owner = owner; }
 
 		/// <summary>The owner, or the GameObject named by the FsmOwnerDefault (null means the owner).</summary>
 		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
@@ -39,21 +38,18 @@ namespace HutongGames.PlayMaker
 		public virtual void Reset() { }
 		public virtual void OnEnter() { }
 		public virtual void OnUpdate() { }
-		public virtual void OnExit() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-		public ActionCategoryAttribute(string category) { Category = category; }
+		public ActionCategoryAttribute(string category) { }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public class TooltipAttribute : Attribute
 	{
-		public readonly string Text;
-		public TooltipAttribute(string text) { Text = text; }
+		public TooltipAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -20,11 +20,9 @@ namespace UnityEngine.Advertisements
 	{
 		public static bool isSupported = true;
 		public static bool isInitialized;
-		public static string gameId;
 
 		public static void Initialize(string appId)
 		{
-			gameId = appId;
 			isInitialized = true;
 		}
 

@@ -16,11 +16,8 @@ namespace UnityEngine
 	// Reads a local file at once (file:// or jar:file:// urls); any other url fails.
 	public class WWW : IDisposable
 	{
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public byte[] bytes { get; private set; }
-		public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 		public AssetBundle assetBundle { get; private set; }
 
 		internal static string LocalPath(string url)
@@ -30,9 +27,7 @@ namespace UnityEngine
 		}
 		public WWW(string url)
 		{
-			this.url = url;
 			string p = LocalPath(url);
-			if (p != null && File.Exists(p)) bytes = File.ReadAllBytes(p);
 			if (p != null && (File.Exists(p) || Directory.Exists(p))) assetBundle = new AssetBundle { path = p, name = Path.GetFileName(p) };
 			else error = "Couldn't open " + url;
 		}

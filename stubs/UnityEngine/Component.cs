@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (Component, Transform, Behaviour, Renderer, Camera, Animation, audio). A plain stand-in, not Unity's code.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,26 +10,12 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -41,7 +26,6 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position;
@@ -109,8 +93,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f, depth;
-		public Rect rect = new Rect(0, 0, 1, 1);
+		public float orthographicSize = 5f;
 		public static Camera main
 		{
 			get
@@ -136,10 +119,7 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public AnimationClip clip;
-		public float speed = 1f, normalizedTime, weight = 1f;
-		public string name { get { return clip.name; } }
-		public float length { get { return clip.length; } }
-		public float time { get { return normalizedTime * clip.length; } set { normalizedTime = clip.length == 0 ? 0 : value / clip.length; } }
+		public float speed = 1f, normalizedTime;
 	}
 
 	// Plays instantly-timed: a clip "plays" for its length (at its speed) of game time, then stops.
@@ -172,9 +152,7 @@ namespace UnityEngine
 			return true;
 		}
 		public void Stop() { playing = null; }
-		public void Stop(string name) { if (playing != null && playing.name == name) playing = null; }
 		public bool isPlaying { get { return playing != null && Time.time < endTime; } }
-		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
 	}
 
 	public class AudioClip : Object { }

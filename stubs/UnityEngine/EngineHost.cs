@@ -299,7 +299,6 @@ namespace UnityEngine
 			try
 			{
 				Time.frameCount++;
-				Time.unscaledDeltaTime = FrameTime;
 				Time.realtimeSinceStartup += FrameTime;
 				Time.deltaTime = FrameTime * Time.timeScale;
 				Time.time += Time.deltaTime;
@@ -345,7 +344,7 @@ namespace UnityEngine
 			inFrame = building = loading = false;
 			suppress = 0;
 			QuitRequested = false;
-			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Input.pending.Clear();

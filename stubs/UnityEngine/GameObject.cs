@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool activeSelfFlag = true, keep;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -21,7 +20,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy
 		{
@@ -37,7 +35,6 @@ namespace UnityEngine
 			activeSelfFlag = value;
 			if (activeInHierarchy && !was) EngineHost.Activated(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -53,9 +50,6 @@ namespace UnityEngine
 		IEnumerable<Component> live { get { return components.Where(c => !c.destroyed); } }
 		public T GetComponent<T>() { return live.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return live.FirstOrDefault(type.IsInstanceOfType); }
-		public Component GetComponent(string type) { return live.FirstOrDefault(c => c.GetType().Name == type); }
-		public T[] GetComponents<T>() { return live.OfType<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return live.Where(type.IsInstanceOfType).ToArray(); }
 
 		internal IEnumerable<GameObject> Tree(bool includeInactive)
 		{
@@ -65,16 +59,10 @@ namespace UnityEngine
 				foreach (GameObject g in t.gameObject.Tree(includeInactive)) yield return g;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Tree(includeInactive).SelectMany(g => g.live.OfType<T>()).ToArray();
-		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Tree(includeInactive).SelectMany(g => g.live.Where(type.IsInstanceOfType)).ToArray();
 		}
 		public T GetComponentInParent<T>()
 		{

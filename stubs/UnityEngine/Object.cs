@@ -34,13 +34,10 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return EngineHost.Clone(original, null, t => { t.position = position; t.rotation = rotation; });
 		}
-		public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
@@ -20,7 +19,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}
@@ -70,14 +68,9 @@ namespace UnityEngine
 		}
 		static void Set(string key, object value) { Values[key] = value; Save(); }
 		static T Get<T>(string key, T defaultValue) { object v; return Values.TryGetValue(key, out v) && v is T t ? t : defaultValue; }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
@@ -118,7 +111,6 @@ namespace UnityEngine
 			if (EngineHost.Prefabs.TryGetValue(path, out o) && o) return type == null || type.IsInstanceOfType(o) ? o : null;
 			return LoadFile(Path.Combine(EngineHost.ResourcesFolder, path), type);
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 
 	public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, Spanish, ChineseSimplified, ChineseTraditional, Unknown }
@@ -129,7 +121,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string persistentDataPath { get { return EngineHost.SaveFolder; } }
 		public static void Quit()
 		{
 			if (EngineHost.QuitRequested) return;
@@ -143,9 +134,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
-		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return pressed.Contains(key); }
-		public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
 		public static Vector3 mousePosition { get; set; }
 	}
 

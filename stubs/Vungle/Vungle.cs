@@ -4,7 +4,6 @@ using System;
 
 public class AdFinishedEventArgs : EventArgs
 {
-	public bool IsCompletedView { get; set; }
 }
 
 public static class Vungle
@@ -41,7 +40,7 @@ public static class Vungle
 		}
 		if (onAdFinishedEvent != null)
 		{
-			onAdFinishedEvent(new AdFinishedEventArgs { IsCompletedView = true });
+			onAdFinishedEvent(new AdFinishedEventArgs());
 		}
 	}
 }
