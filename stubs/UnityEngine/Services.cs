@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}
 
-	// Values live in <SaveFolder>/playerprefs.txt, one "type<TAB>key<TAB>value" line each, written on every change.
+	// Values live in <SaveFolder>/playerprefs.txt, one "type<TAB>key<TAB>value" line each, written by Save.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> values;
@@ -66,12 +66,12 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, Values.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Esc(kv.Key) + "\t" +
 				Esc(kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())), Encoding.UTF8);
 		}
-		static void Set(string key, object value) { Values[key] = value; Save(); }
+		static void Set(string key, object value) { Values[key] = value; }
 		static T Get<T>(string key, T defaultValue) { object v; return Values.TryGetValue(key, out v) && v is T t ? t : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static void DeleteAll() { Values.Clear(); }
 	}
 
 	public class TextAsset : Object
