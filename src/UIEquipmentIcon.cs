@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +24,21 @@ public class UIEquipmentIcon : MonoBehaviour {
 		}
 		if (rightLabel != null) {
 			rightLabel.text = rightText;
+		}
+	}
+
+	/// <summary>
+	/// Shows items[i] on icons[i]; the icons past the end of the list are hidden.
+	/// </summary>
+	public static void ShowItems(UIEquipmentIcon[] icons, List<InventoryGameItem> items) {
+		if (icons == null) {
+			return;
+		}
+		for (int i = 0; i < icons.Length; i++) {
+			if (icons[i] != null) {
+				NGUITools.SetActive(icons[i].gameObject, i < items.Count);
+				icons[i].UpdateIcon(i < items.Count ? items[i] : null);
+			}
 		}
 	}
 

@@ -29,14 +29,7 @@ public class UIReceiveItemBox : MonoBehaviour {
 				items.Add(new InventoryGameItem(baseItem, (ItemType)d[0], d[1], d[2], d[3], d[4]));
 			}
 		}
-		if (icons != null) {
-			for (int i = 0; i < icons.Length; i++) {
-				if (icons[i] != null) {
-					NGUITools.SetActive(icons[i].gameObject, i < items.Count);
-					icons[i].UpdateIcon(i < items.Count ? items[i] : null);
-				}
-			}
-		}
+		UIEquipmentIcon.ShowItems(icons, items);
 		if (panel != null) {
 			NGUITools.SetActive(panel.gameObject, true);
 		}
