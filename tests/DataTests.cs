@@ -8,15 +8,11 @@ using Xunit;
 
 public class DataTests : GameTest
 {
-	static PlayerBaseInformationManager P { get { return PlayerBaseInformationManager.Instance; } }
-
 	// A new account through the start scene, ending in the Lobby.
 	static void Login()
 	{
 		Load("CARTONScene");
-		Tap("NewAccountButton");
-		Program.Run(new[] { "type", "UserName", "D" + Guid.NewGuid().ToString("N").Substring(0, 8) });
-		Tap("SendButton");
+		SendName("D" + Guid.NewGuid().ToString("N").Substring(0, 8));
 		Assert.True(Until(() => Application.loadedLevelName == "Lobby", 10f));
 		EngineHost.Frame();
 	}

@@ -30,6 +30,32 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(save)) Directory.Delete(save, true);
 	}
 
+	protected static PlayerBaseInformationManager P { get { return PlayerBaseInformationManager.Instance; } }
+
+	protected static PlayerStatusManager M { get { return PlayerStatusManager.Instance; } }
+
+	protected static bool On(string name) { return Find(name).activeInHierarchy; }
+
+	// Now on the UTC+9 clock that apLastUseTime is kept in.
+	protected static double KoreaNow() { return CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)); }
+
+	// Saves the status, then taps Start in the start scene, which copies the save and loads the lobby.
+	protected static void StartFromSave()
+	{
+		M.SaveData();
+		Load("CARTONScene");
+		Tap("StartButton");
+		Assert.Equal("Lobby", Application.loadedLevelName);
+	}
+
+	// Types the name into the start scene's new-account panel and sends it.
+	protected static void SendName(string name)
+	{
+		Tap("NewAccountButton");
+		Program.Run(new[] { "type", "UserName", name });
+		Tap("SendButton");
+	}
+
 	protected static void Load(string scene) { EngineHost.LoadScene(scene); EngineHost.Frame(); }
 
 	protected static void Tap(string name) { Program.Run(new[] { "tap", name }); EngineHost.Frame(); }

@@ -28,8 +28,6 @@ public class InGameTests : GameTest
 	}
 
 	static Stage StageObj { get { return Find("Stage").GetComponent<Stage>(); } }
-	static PlayerBaseInformationManager Info { get { return PlayerBaseInformationManager.Instance; } }
-	static PlayerStatusManager Status { get { return PlayerStatusManager.Instance; } }
 	static npcBulletPoolManager Pool { get { return npcBulletPoolManager.In; } }
 	static R_Bullet BulletPrefab { get { return (R_Bullet)ManagedAssetManager.getAsset(ManagedAssetNames.monsterBullet, typeof(R_Bullet)); } }
 	static int Owned(R_BulletManager mgr) { return UnityEngine.Object.FindObjectsOfType<R_Bullet>().Count(b => b.owner == mgr && b.gameObject.activeSelf); }
@@ -37,7 +35,7 @@ public class InGameTests : GameTest
 	[Fact]
 	public void TutorialShowsStepsAndSkipsToTheSceneSaved()
 	{
-		Status.setValue(PlayerStatusManager.PlayerStatus.afterTutorialScene, SceneNames.LoadPage);
+		M.setValue(PlayerStatusManager.PlayerStatus.afterTutorialScene, SceneNames.LoadPage);
 		Stage(StageType.normal, StageDifficulty.easy, 0);
 		Load("Tutorial");
 		Assert.Equal("1/3", Text("stepLabel"));
@@ -57,7 +55,7 @@ public class InGameTests : GameTest
 	[Fact]
 	public void TutorialNextPastTheLastStepEndsLikeSkip()
 	{
-		Status.setValue(PlayerStatusManager.PlayerStatus.afterTutorialScene, SceneNames.InGame);
+		M.setValue(PlayerStatusManager.PlayerStatus.afterTutorialScene, SceneNames.InGame);
 		Load("Tutorial");
 		Tap("NextButton");
 		Tap("NextButton");
@@ -70,48 +68,48 @@ public class InGameTests : GameTest
 	[Fact]
 	public void StageSpawnsItsPiecesAndGoesOnToTheNextLevelWithTheReward()
 	{
-		Info.ResetStageReward();
+		P.ResetStageReward();
 		LoadGame(StageType.normal, StageDifficulty.easy, 0);
 		Assert.Equal("normal_easy_0", StageObj.loadStageName);
 		Assert.True(Frames(() => Find("StagePiece_piece_a") != null && UnityEngine.Object.FindObjectsOfType<R_NpcStatus>().Length > 0, 1f));
 		Assert.True(Frames(() => Find("StageClear").activeSelf, 15f));
-		Assert.Equal(0, Info.stageRewardGold);
+		Assert.Equal(0, P.stageRewardGold);
 		Assert.True(Frames(() => SceneManager.getStageLevelInfo()._level == 1, 8f));
 		EngineHost.Wait(0.2f);
 		Assert.Equal("InGame", Application.loadedLevelName);
 		Assert.Equal("normal_easy_1", StageObj.loadStageName);
-		Assert.InRange(Info.stageRewardGold, 100, 199);
-		Assert.InRange(Info.stageRewardExp, 20, 39);
-		Assert.Equal(new[] { 100101 }, Info.stageRewardItemList);
+		Assert.InRange(P.stageRewardGold, 100, 199);
+		Assert.InRange(P.stageRewardExp, 20, 39);
+		Assert.Equal(new[] { 100101 }, P.stageRewardItemList);
 	}
 
 	[Fact]
 	public void StageEndGoesToTheLobbyAfterTheLastLevelOrASpecialOrFreePlay()
 	{
-		Info.ResetStageReward();
+		P.ResetStageReward();
 		LoadGame(StageType.normal, StageDifficulty.normal, 4);
 		StageObj.GM_StageClear();
-		Assert.InRange(Info.stageRewardGold, 600, 799);
-		Assert.Equal(2, Info.maxNormalStageDifficulty);
-		Assert.True(Status.getValue<int>(PlayerStatusManager.PlayerStatus.gameChainKill) >= 1);
-		Assert.Equal(LobbyScene.LoadState.reward, Status.getValue<LobbyScene.LoadState>(PlayerStatusManager.PlayerStatus.sceneLobbyLoadState));
+		Assert.InRange(P.stageRewardGold, 600, 799);
+		Assert.Equal(2, P.maxNormalStageDifficulty);
+		Assert.True(M.getValue<int>(PlayerStatusManager.PlayerStatus.gameChainKill) >= 1);
+		Assert.Equal(LobbyScene.LoadState.reward, M.getValue<LobbyScene.LoadState>(PlayerStatusManager.PlayerStatus.sceneLobbyLoadState));
 		EngineHost.Frame();
 		Assert.Equal("Lobby", Application.loadedLevelName);
 
-		Info.ResetStageReward();
+		P.ResetStageReward();
 		LoadGame(StageType.special, StageDifficulty.easy, 0);
 		StageObj.GM_StageClear();
-		Assert.InRange(Info.stageRewardGold, 500, 599);
-		Assert.True(Status.getValue<bool>(PlayerStatusManager.PlayerStatus.specialStageResult));
+		Assert.InRange(P.stageRewardGold, 500, 599);
+		Assert.True(M.getValue<bool>(PlayerStatusManager.PlayerStatus.specialStageResult));
 		EngineHost.Frame();
 		Assert.Equal("Lobby", Application.loadedLevelName);
 
-		Info.ResetStageReward();
+		P.ResetStageReward();
 		LoadGame(StageType.freePlay, StageDifficulty.easy, 0);
 		Assert.Equal("normal_easy_0", StageObj.loadStageName);
 		StageObj.GM_StageClear();
-		Assert.Equal(0, Info.stageRewardGold);
-		Assert.Equal(LobbyScene.LoadState.exitFreePlay, Status.getValue<LobbyScene.LoadState>(PlayerStatusManager.PlayerStatus.sceneLobbyLoadState));
+		Assert.Equal(0, P.stageRewardGold);
+		Assert.Equal(LobbyScene.LoadState.exitFreePlay, M.getValue<LobbyScene.LoadState>(PlayerStatusManager.PlayerStatus.sceneLobbyLoadState));
 		EngineHost.Frame();
 		Assert.Equal("Lobby", Application.loadedLevelName);
 	}

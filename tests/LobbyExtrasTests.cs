@@ -13,20 +13,13 @@ using State = UIPanelOpenManager.panelOpenState;
 
 public class LobbyExtrasTests : GameTest
 {
-	static PlayerBaseInformationManager P { get { return PlayerBaseInformationManager.Instance; } }
-	static PlayerStatusManager M { get { return PlayerStatusManager.Instance; } }
-	static bool On(string name) { return Find(name).activeInHierarchy; }
 	static T Get<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-	static double Now() { return CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)); }
 
 	// Saves what the start scene reads, taps Start and lands in the lobby.
 	static void Enter(int gold, int ap = 5)
 	{
-		M.setValue(S.gold, gold); M.setValue(S.ap, ap); M.setValue(S.apLastUseTime, Now());
-		M.SaveData();
-		Load("CARTONScene");
-		Tap("StartButton");
-		Assert.Equal("Lobby", Application.loadedLevelName);
+		M.setValue(S.gold, gold); M.setValue(S.ap, ap); M.setValue(S.apLastUseTime, KoreaNow());
+		StartFromSave();
 	}
 
 	static void Reply(PacketInfo packet, string key, object value)

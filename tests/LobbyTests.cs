@@ -10,11 +10,7 @@ using State = UIPanelOpenManager.panelOpenState;
 
 public class LobbyTests : GameTest, IDisposable
 {
-	static PlayerBaseInformationManager P { get { return PlayerBaseInformationManager.Instance; } }
-	static PlayerStatusManager M { get { return PlayerStatusManager.Instance; } }
 	static State St { get { return UIPanelOpenManager.getPanelOpenState(); } }
-	static bool On(string name) { return Find(name).activeInHierarchy; }
-	static double Now(double ago) { return CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)) - ago; }
 
 	class Fixed : System.Random { int v; public Fixed(int v) { this.v = v; } public override int Next(int a, int b) { return v; } }
 	static void Roll(System.Random r) { typeof(UnityEngine.Random).GetField("rng", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, r); }
@@ -27,10 +23,7 @@ public class LobbyTests : GameTest, IDisposable
 		for (int i = 0; i < items.Length; i += 3) inv.Add(new PlayerInventory { uid = i / 3 + 1, index = items[i], equipmentGrade = items[i + 1], exp = items[i + 2] });
 		M.setValue(S.cash, cash); M.setValue(S.gold, gold); M.setValue(S.exp, exp);
 		M.setValue(S.inventory, inv); M.setValue(S.itemLastUniqueId, inv.Count);
-		M.SaveData();
-		Load("CARTONScene");
-		Tap("StartButton");
-		Assert.Equal("Lobby", Application.loadedLevelName);
+		StartFromSave();
 	}
 
 	// Comes back from a normal easy stage with the given play values, as the game scene leaves them.
@@ -47,7 +40,7 @@ public class LobbyTests : GameTest, IDisposable
 	[Fact]
 	public void EnterByLoadState()
 	{
-		M.setValue(S.ap, 3); M.setValue(S.apLastUseTime, Now(0)); M.setValue(S.lastLoginTime, DateTime.Now);
+		M.setValue(S.ap, 3); M.setValue(S.apLastUseTime, KoreaNow()); M.setValue(S.lastLoginTime, DateTime.Now);
 		Enter(1234, 5678, 150, 1001, 1, 0, 2001, 1, 0);
 		Assert.Equal(new[] { "1,234", "5,678", "3/5", "LV.2", "1 LV.1", "2/20" }, new[] { "Cash", "Gold", "Ap", "Level", "Character.selectedCharacterLabel", "StorageCount" }.Select(Text));
 		Assert.True(St == State.lobby && On("LobbyPanel") && !On("StoragePanel") && On("ImageOk"));
@@ -64,7 +57,7 @@ public class LobbyTests : GameTest, IDisposable
 	[Fact]
 	public void RewardSettlement()
 	{
-		M.setValue(S.ap, 2); M.setValue(S.apLastUseTime, Now(0));
+		M.setValue(S.ap, 2); M.setValue(S.apLastUseTime, KoreaNow());
 		Enter(0, 0, 50);
 		Roll(new Fixed(800000));	// box 100101: gold 100 below 700000, else weapon 1001
 		Reward(1, 1000f, 500, 80, 100101);
@@ -232,9 +225,7 @@ public class LobbyTests : GameTest, IDisposable
 	public void CashPurchase()
 	{
 		Load("CARTONScene");	// the server asks a logged-in account for the payload
-		Tap("NewAccountButton");
-		Program.Run(new[] { "type", "UserName", "L" + Guid.NewGuid().ToString("N").Substring(0, 8) });
-		Tap("SendButton");
+		SendName("L" + Guid.NewGuid().ToString("N").Substring(0, 8));
 		Assert.True(Until(() => Application.loadedLevelName == "Lobby"));
 		Assert.True(Until(() => P.postalList.Count > 0));	// the lobby's chain ends with the server's welcome postal
 		int cash = P.cash, posts = P.postalList.Count;
@@ -272,7 +263,7 @@ public class LobbyTests : GameTest, IDisposable
 	[Fact]
 	public void ApTimer()
 	{
-		M.setValue(S.ap, 1); M.setValue(S.apLastUseTime, Now(175));
+		M.setValue(S.ap, 1); M.setValue(S.apLastUseTime, KoreaNow() - 175);
 		Enter(0, 0, 0);
 		Assert.Matches("^2:0[45]$", Text("ApTimer"));
 		P.ApChargeTime = CartonUnityHelper.ConvertToUnixTimeStamp(DateTime.Now) - 601;	// due, and two intervals more

@@ -6,8 +6,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-	static PlayerStatusManager Status { get { return PlayerStatusManager.Instance; } }
-
 	[Fact]
 	public void TitleFadesInShowsVersionAndConsentsOutsideKorea()
 	{
@@ -15,7 +13,7 @@ public class StartTests : GameTest
 		Load("CARTONScene");
 		StartScene s = Find("_StartScene").GetComponent<StartScene>();
 		Assert.Equal("Ver. 1.0", s.appBundleVersionLabel.text);
-		Assert.True(Status.getValue<bool>(PlayerStatusManager.PlayerStatus.termsAndConditionsOk));
+		Assert.True(M.getValue<bool>(PlayerStatusManager.PlayerStatus.termsAndConditionsOk));
 		EngineHost.Wait(1.1f);
 		Assert.Equal(0f, s.blackSprite.alpha);
 		float a = s.startWidget.alpha;
@@ -30,19 +28,17 @@ public class StartTests : GameTest
 		PlayerPrefs.SetString("Language", "Korean");
 		Load("CARTONScene");
 		Assert.True(Find("AgreeButton").activeInHierarchy);
-		Assert.False(Status.getValue<bool>(PlayerStatusManager.PlayerStatus.termsAndConditionsOk));
+		Assert.False(M.getValue<bool>(PlayerStatusManager.PlayerStatus.termsAndConditionsOk));
 	}
-
-	static double KoreaNow() { return CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)); }
 
 	[Fact]
 	public void StartFromSaveRechargesApAndLoadsLobby()
 	{
-		Status.setValue(PlayerStatusManager.PlayerStatus.gold, 1234);
-		Status.setValue(PlayerStatusManager.PlayerStatus.exp, 77);
-		Status.setValue(PlayerStatusManager.PlayerStatus.ap, 1);
-		Status.setValue(PlayerStatusManager.PlayerStatus.apLastUseTime, KoreaNow() - 750);
-		Status.SaveData();
+		M.setValue(PlayerStatusManager.PlayerStatus.gold, 1234);
+		M.setValue(PlayerStatusManager.PlayerStatus.exp, 77);
+		M.setValue(PlayerStatusManager.PlayerStatus.ap, 1);
+		M.setValue(PlayerStatusManager.PlayerStatus.apLastUseTime, KoreaNow() - 750);
+		M.SaveData();
 		Load("CARTONScene");
 		Tap("StartButton");
 		EngineHost.Frame();
@@ -52,27 +48,20 @@ public class StartTests : GameTest
 		Assert.Equal(77, p.exp);
 		Assert.Equal(3, p.AP);	// two full intervals of 300 s in 750 s
 		Assert.InRange(p.ApChargeTime - CartonUnityHelper.ConvertToUnixTimeStamp(DateTime.Now), 149, 151);
-		Status.LoadData();
-		Assert.Equal(3, Status.getValue<int>(PlayerStatusManager.PlayerStatus.ap));
-		Assert.InRange(KoreaNow() - Status.getValue<double>(PlayerStatusManager.PlayerStatus.apLastUseTime), 149, 151);
+		M.LoadData();
+		Assert.Equal(3, M.getValue<int>(PlayerStatusManager.PlayerStatus.ap));
+		Assert.InRange(KoreaNow() - M.getValue<double>(PlayerStatusManager.PlayerStatus.apLastUseTime), 149, 151);
 	}
 
 	[Fact]
 	public void ApRechargeStopsAtTheCap()
 	{
-		Status.setValue(PlayerStatusManager.PlayerStatus.ap, Constants.COUNT_AP_MAX - 1);
-		Status.setValue(PlayerStatusManager.PlayerStatus.apLastUseTime, KoreaNow() - 10 * Constants.TIME_SECOND_AP_CHARGE);
+		M.setValue(PlayerStatusManager.PlayerStatus.ap, Constants.COUNT_AP_MAX - 1);
+		M.setValue(PlayerStatusManager.PlayerStatus.apLastUseTime, KoreaNow() - 10 * Constants.TIME_SECOND_AP_CHARGE);
 		Load("CARTONScene");
 		Tap("StartButton");
 		Assert.Equal(Constants.COUNT_AP_MAX, PlayerBaseInformationManager.Instance.AP);
-		Assert.Equal(0d, Status.getValue<double>(PlayerStatusManager.PlayerStatus.apLastUseTime));
-	}
-
-	void SendName(string name)
-	{
-		Tap("NewAccountButton");
-		Program.Run(new[] { "type", "UserName", name });
-		Tap("SendButton");
+		Assert.Equal(0d, M.getValue<double>(PlayerStatusManager.PlayerStatus.apLastUseTime));
 	}
 
 	[Fact]
@@ -101,11 +90,11 @@ public class StartTests : GameTest
 	[Fact]
 	public void ResetLocalDataEmptiesTheSaveAndTellsSo()
 	{
-		Status.setValue(PlayerStatusManager.PlayerStatus.gold, 999);
-		Status.SaveData();
+		M.setValue(PlayerStatusManager.PlayerStatus.gold, 999);
+		M.SaveData();
 		Load("CARTONScene");
 		Tap("resetLocalDataButton");
-		Assert.Equal(0, Status.getValue<int>(PlayerStatusManager.PlayerStatus.gold));
+		Assert.Equal(0, M.getValue<int>(PlayerStatusManager.PlayerStatus.gold));
 		Assert.False(PlayerPrefs.HasKey(PlayerStatusManager.PlayerStatus.gold.ToString()));
 		Assert.True(UIMessageBox.IsShow());
 		Assert.Equal("Local data has been cleared.", Text("messageLabel"));
