@@ -12,25 +12,16 @@ public static class AssetDataXml
 {
 	public static List<XmlElement> Rows(string name)
 	{
-		List<XmlElement> rows = new List<XmlElement>();
 		TextAsset asset = Resources.Load("AssetDatas/" + name) as TextAsset;
 		if (asset == null)
 		{
 			Debug.LogError("AssetDatas/" + name + " not found");
-			return rows;
+			return new List<XmlElement>();
 		}
 
 		XmlDocument doc = new XmlDocument();
 		doc.LoadXml(asset.text);
-		foreach (XmlNode node in doc.DocumentElement.ChildNodes)
-		{
-			XmlElement row = node as XmlElement;
-			if (row != null)
-			{
-				rows.Add(row);
-			}
-		}
-		return rows;
+		return Children(doc.DocumentElement);
 	}
 
 	public static List<XmlElement> Children(XmlElement row)
