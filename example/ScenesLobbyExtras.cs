@@ -10,14 +10,14 @@ public static partial class Scenes
 	{
 		GameObject home = lobby.initPanelOpenLobby.panels[0];
 
-		// quests: one row, copied by the recycle viewer; a row's receive button finds its row
+		// quests: one row, copied by the recycle viewer
 		GameObject quests = Obj("QuestPanel", home);
 		GameObject list = Obj("QuestList", quests);
 		list.AddComponent<UIAchievementListManager>();
 		list.AddComponent<UIScrollViewRecycleViewer>();
 		UIAchievementListItem row = Make<UIAchievementListItem>("QuestItem", list, r => r.equipmentIconPrefab = iconTpl);
 		Into(row.gameObject, row.gameObject);
-		Relay(Obj("ReceiveButton", row.ReceiveButtonGroup), () => UIButton.current.GetComponentInParent<UIAchievementListItem>().OnReceiveButtonClick());
+		Button("ReceiveButton", row, "OnReceiveButtonClick", row.ReceiveButtonGroup);
 		Open("QuestButton", home, State.lobby, quests);
 		Open("QuestCloseButton", quests, State.lobby, quests).doClose = true;
 		quests.SetActive(false);
@@ -148,7 +148,7 @@ public static partial class Scenes
 		return p;
 	}
 
-	// A button whose tap the host passes on (the copied rows and slots are known only when the game has made them).
+	// A button whose tap the host passes on to the slot's item, which the game makes when it fills the slot.
 	static void Relay(GameObject go, EventDelegate.Callback call)
 	{
 		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(call));

@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>A callback kept in an NGUI event list: a delegate, or a target and a method name found by reflection.</summary>
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

@@ -234,7 +234,7 @@ namespace UnityEngine
 		static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject) };
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
-			for (Type t = from.GetType(); !engineBases.Contains(t); t = t.BaseType)
+			for (Type t = from.GetType(); t != typeof(object) && !engineBases.Contains(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.Name.Contains("k__BackingField");
@@ -256,6 +256,15 @@ namespace UnityEngine
 			{
 				IList n = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object x in l) n.Add(Remap(x, map));
+				return n;
+			}
+			// A [Serializable] class of the game or a library is copied with its saved fields, as Unity's serializer does.
+			Type vt = v?.GetType();
+			if (vt != null && vt.IsClass && vt.IsSerializable && !(v is Delegate) && vt.Assembly != typeof(object).Assembly)
+			{
+				object n = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+					? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+				CopyFields(v, n, map);
 				return n;
 			}
 			return v;
