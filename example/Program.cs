@@ -1,7 +1,7 @@
 // The start: plays the engine's part. Starts the game server stand-in and points the game at it, loads the
 // start scene, runs frames and reads a player's commands from standard input:
 //   tap NAME | type NAME TEXT | key escape | wait SECONDS | show | load SCENE | quit
-// Save data goes to the folder in GAME_SAVE_DIR (default: save/ beside the program).
+// Save data, and the server stand-in's accounts, go to the folder in GAME_SAVE_DIR (default: save/ beside the program).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +10,8 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		int port = GameServer.GameServerHost.Start(int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int p) ? p : 0);
+		int port = GameServer.GameServerHost.Start(int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int p) ? p : 0,
+			System.IO.Path.Combine(EngineHost.SaveFolder, "accounts.json"));
 		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port);
 		EngineHost.SceneBuilder = Scenes.Build;
 		EngineHost.LoadScene("CARTONScene");
@@ -24,6 +25,7 @@ public static class Program
 			if (!Run(words)) break;
 			EngineHost.Frame();
 		}
+		Application.Quit();	// the player closes the game: the engine tells the scripts
 		GameServer.GameServerHost.Stop();
 		return 0;
 	}
@@ -35,7 +37,7 @@ public static class Program
 		case "tap":
 			GameObject go = Host.Find(arg);
 			if (go == null) Console.WriteLine("no object named " + arg);
-			else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			else Host.Hit(go).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			break;
 		case "type":
 			UIInput input = Host.Find(arg)?.GetComponent<UIInput>();
@@ -77,6 +79,13 @@ public static class Host
 		return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
 	}
 
+	// Where a tap on go lands: a shown object laid over it (a lock over its button) takes it, as the touch hits that first.
+	public static GameObject Hit(GameObject go)
+	{
+		Cover c = go.GetComponent<Cover>();
+		return c != null && c.over.activeInHierarchy ? c.over : go;
+	}
+
 	public static string Show()
 	{
 		var sb = new System.Text.StringBuilder("scene: " + Application.loadedLevelName + "\n");
@@ -89,4 +98,10 @@ public static class Host
 		}
 		return sb.ToString();
 	}
+}
+
+// Marks the object laid over this one in the scene.
+public class Cover : MonoBehaviour
+{
+	public GameObject over;
 }

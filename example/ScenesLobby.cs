@@ -3,7 +3,6 @@
 // Prefab fields get templates under the hidden "Prefabs" object: never found or awoken, their copies shown.
 using System;
 using System.Collections.Generic;
-using NetworkModule;
 using UnityEngine;
 using State = UIPanelOpenManager.panelOpenState;
 
@@ -92,8 +91,8 @@ public static partial class Scenes
 		for (int i = 0; i < 2; i++) compound.items.Add(Slot<UIInventoryOutsideItem>("Compound" + i, compound.gameObject));
 		GameObject sell = Add<UIInventorySelling>("SellingPanel").gameObject;
 
-		// the shop (one screen for gold, event and ruby: panels of one state show together): gold and equipment rows buy
-		// with BuyItemProc, ruby rows ask the server for a payload for the billing plugin
+		// the shop (one screen for gold, event and ruby: panels of one state show together): each row's button calls the
+		// shop list with its shop index
 		GameObject shopPanel = Obj("ShopPanel");
 		UIShopListManager shop = Add<UIShopListManager>("ShopList");
 		shop.shopIndexes = new[] { 1, 2, 3, 4, 2001, 2002, 2003, 2004 };
@@ -101,8 +100,7 @@ public static partial class Scenes
 		for (int i = 0; i < shop.rows.Length; i++) {
 			int n = shop.shopIndexes[i];
 			UIButton b = Obj("Shop" + n, shopPanel).AddComponent<UIButton>();
-			b.onClick.Add(new EventDelegate(n < 2000 ? () => PlayerBaseInformationManager.Instance.BuyItemProc(n)
-				: (EventDelegate.Callback)(() => NetworkManager.Instance.StartCoroutine(NetworkManager.Instance.sendData(PacketInfo.request_payload, new Dictionary<string, object> { { "index", n } })))));
+			b.onClick.Add(new EventDelegate(() => shop.OnShopItemButtonClick(n)));
 			shop.rows[i] = b.gameObject;
 		}
 		UIOption option = Add<UIOption>("Option");

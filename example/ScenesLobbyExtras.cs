@@ -22,8 +22,7 @@ public static partial class Scenes
 		Open("QuestCloseButton", quests, State.lobby, quests).doClose = true;
 		quests.SetActive(false);
 
-		// attendance board: 15 day cells made from the template (their parent stays shown with the lobby screen: the
-		// cells are made, and must wake, before the panel is first shown)
+		// attendance board: 15 day cells made from the template under the board's panel
 		UIAttendanceBoardListItem day = Make<UIAttendanceBoardListItem>("AttendanceDay", tpl, d => d.equipmentIconPrefab = iconTpl);
 		day.countLabel.name = "DayCount";
 		day.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "stamp" };
@@ -31,7 +30,7 @@ public static partial class Scenes
 		GameObject bp = board.attendanceBoardListPanel.gameObject;
 		board.titleLabel.transform.parent = bp.transform;
 		board.titleLabel.name = "AttendanceTitle";
-		board.prefabParent.transform.parent = home.transform;
+		board.prefabParent.transform.parent = bp.transform;
 		Button("AttendanceCloseButton", board, "Hide", bp);
 		bp.SetActive(false);
 		Button("AttendanceButton", lobby, "OnShowAttendanceBoardLstBoxButtonClick", home);
@@ -55,9 +54,10 @@ public static partial class Scenes
 				x.itemIconPrefab = iconTpl;
 			});
 			b.gameObject.AddComponent<UIButton>();
+			b.gameObject.AddComponent<Cover>().over = b.stageLock;	// the lock lies over its button, in the normal stage info
 			Into(b.gameObject, b.gameObject);
 			b.stageLockNoticeLabel.transform.parent = b.stageLock.transform;
-			b.stageBestScoreValueLabel.transform.parent = b.stageMultiplierNoticeLabel.transform.parent = b.normalStageInfoGroup.transform;
+			b.stageLock.transform.parent = b.stageBestScoreValueLabel.transform.parent = b.stageMultiplierNoticeLabel.transform.parent = b.normalStageInfoGroup.transform;
 			b.needApLabel.transform.parent = b.itemIconParent.transform.parent = b.specialStageInfoGroup.transform;
 		}
 		Button("ReadyBackButton", lobby, "OnBackButtonClick", ready);

@@ -580,6 +580,7 @@ public class LobbyScene : MonoBehaviour
         {
             EclipseLibManager.Instance.InAppInit(PlayerBaseInformationManager.Instance.USER_ID, false);
             StartCoroutine(NetworkModule.NetworkManager.Instance.sendData(NetworkModule.PacketInfo.load_event));
+            return;
         }
 
         ShowAtLastPacket();

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class UIBossRaidListManager : MonoBehaviour {
 	public static UIBossRaidUIInfo[] UIInfos = new UIBossRaidUIInfo[] {
-		new UIBossRaidUIInfo(),
+		new UIBossRaidUIInfo { nameLocalTag = LocalizationTag.UI_SPECIAL_DUNGEON_NAME },
 	};
 
 	public UILobbyGameReady gameReady;

@@ -86,6 +86,9 @@ public class UIInventory : MonoBehaviour {
 		}
 		UpdateStorageUI();
 		UpdateEquipmentUI();
+		if (UIPlayerStatus.Instance != null) {
+			UIPlayerStatus.Instance.UpdateCharacterStatus();
+		}
 	}
 
 	public void UpdateStorageUI() {

@@ -11,15 +11,21 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	static readonly int port = GameServer.GameServerHost.Start(0);
+	protected static readonly int port = GameServer.GameServerHost.Start(0);
 	protected readonly string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port);
-		EngineHost.Reset();
 		EngineHost.SaveFolder = save;
 		EngineHost.SceneBuilder = Scenes.Build;
+		NewRun();
+	}
+
+	// The engine and the game's singletons as a new start of the program finds them; the save folder stays.
+	protected static void NewRun()
+	{
+		EngineHost.Reset();
 		foreach (Type t in new[] { typeof(PlayerStatusManager), typeof(PlayerBaseInformationManager) })
 			t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}

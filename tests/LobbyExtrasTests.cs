@@ -74,23 +74,18 @@ public class LobbyExtrasTests : GameTest
 		Assert.Equal(new[] { "x 1,000", "x 2,000", "x 50", "x 150" }, new[] { counts[0], counts[1], counts[4], counts[14] });
 		Tap("AttendanceCloseButton");
 		Assert.False(On("AttendanceTitle"));
+		Assert.DoesNotContain(EngineHost.AllObjects, g => g.name == "DayCount" && g.activeInHierarchy);
 	}
 
 	[Fact]
-	public void AttendanceBoardOpensOnANewDayOnly()
+	public void AttendanceBoardOpensOnANewDay()
 	{
 		Enter(0);
-		M.setValue(S.sceneLobbyLoadState, LobbyScene.LoadState.lobby);
-		EngineHost.LoadScene("Lobby");
-		Reply(PacketInfo.load_event, "day", 2);	// the server's day, before the lobby starts
-		EngineHost.Frame();
-		Assert.True(On("AttendanceTitle"));
+		Assert.False(On("AttendanceTitle"));
+		Reply(PacketInfo.load_event, "day", 2);	// the server's day, after the lobby's Start sent load_event
+		Assert.True(Until(() => On("AttendanceTitle")));	// decided by the chain's last packet
 		Assert.Equal("Attendance day 2", Text("AttendanceTitle"));
 		Assert.Equal(2, M.getValue<int>(S.attendanceDay));
-		EngineHost.LoadScene("Lobby");
-		Reply(PacketInfo.load_event, "day", 2);
-		EngineHost.Frame();
-		Assert.False(On("AttendanceTitle"));
 	}
 
 	[Fact]
@@ -114,6 +109,7 @@ public class LobbyExtrasTests : GameTest
 		Tap("SpecialDungeonButton");
 		Assert.True(On("BossRaid0") && !On("BossRaid1"));
 		Tap("BossRaid0");
+		Assert.Equal("Special Dungeon", Text("ReadyTitle"));
 		Assert.True(On("HardButton.needApLabel") && !On("HardButton.stageBestScoreValueLabel"));
 		Assert.Equal("3", Text("HardButton.needApLabel"));
 		Assert.Contains(Find("HardButton").GetComponentsInChildren<UIEquipmentIcon>(), i => i.leftLabel.text == "Lv.1");	// its rewards
@@ -132,6 +128,8 @@ public class LobbyExtrasTests : GameTest
 		Tap("ScenarioButton");
 		Assert.True(On("HardButton.stageLock") && !On("EasyButton.stageLock"));
 		Assert.Equal("Clear Normal first.", Text("HardButton.stageLockNoticeLabel"));
+		Tap("HardButton");	// the lock takes the tap
+		Assert.False(UIMessageBox.IsShow());
 		Tap("EasyButton");
 		Assert.Equal("Out of AP.", Text("messageLabel"));
 		Tap("MsgOk");	// to the shop

@@ -105,6 +105,8 @@ public class LobbyTests : GameTest, IDisposable
 		Assert.Equal(new[] { 2, 1, 0, 3, -1, -1 }, P.weaponList.Concat(P.artifactList));
 		Assert.Equal("30", Text("Status.atkValueLabel"));
 		Assert.Contains("[2,1,0]", PlayerPrefs.GetString("weaponSlots"));
+		StartFromSave();
+		Assert.Equal("30", Text("Status.atkValueLabel"));
 		Tap("ClearEquipButton");
 		Assert.Equal(new[] { 0, 0, 0, 0, -1, -1 }, P.weaponList.Concat(P.artifactList));
 		Assert.Equal("3/20", Text("StorageCount"));
@@ -187,17 +189,28 @@ public class LobbyTests : GameTest, IDisposable
 	public void ShopPurchase()
 	{
 		M.setValue(S.inventorySize, 2);
-		Enter(200, 1000, 0);
+		Enter(160, 1000, 0);
 		Tap("ShopEventButton"); Tap("Shop1");
 		Assert.Equal(0, P.gold);
 		Assert.Equal(new[] { 1, 1001, 1 }, new[] { P.inventory[0].uid, P.inventory[0].index, P.inventory[0].equipmentGrade });
+		Tap("Shop1");	// 1000 gold, none left: the add-gold box, nothing bought
+		Assert.Equal("Not enough gold. Go to the shop?", Text("messageLabel"));
+		Tap("MsgCancel");
 		Tap("Shop3");	// item box: 5000 gold, 10 cash and a weapon
-		Assert.Equal(new[] { 5000, 160, 2, 2 }, new[] { P.gold, P.cash, P.inventory.Count, P.inventory[1].uid });
-		Tap("AddGoldButton"); Tap("Shop4");	// limited: the time is kept, midnight of the day a month on (UTC+9)
+		Assert.Equal(new[] { 5000, 120, 2, 2 }, new[] { P.gold, P.cash, P.inventory.Count, P.inventory[1].uid });
+		Tap("AddGoldButton"); Tap("Shop4");	// limited: the time is kept, midnight of the day a month on (UTC+9), the row hidden
 		DateTime t = DateTime.UtcNow.AddHours(9).AddMonths(1);
 		Assert.Equal(t.Date, P.lastLimitedPurchaseTimeInfos[4]);
-		Assert.Equal(new[] { 25000, 60 }, new[] { P.gold, P.cash });
+		Assert.Equal(new[] { 25000, 20 }, new[] { P.gold, P.cash });
 		Assert.Contains("\"4\":", PlayerPrefs.GetString("lastLimitedPurchaseTimeInfos"));
+		Assert.True(On("Shop3") && !On("Shop4"));
+		P.lastLimitedPurchaseTimeInfos[4] = DateTime.UtcNow.AddHours(9).AddSeconds(-1);	// its time is over
+		Find("ShopList").GetComponent<UIShopListManager>().Refresh();
+		Assert.True(On("Shop4"));
+		Tap("Shop3");	// 50 cash, 20 left: the add-cash box, nothing bought
+		Assert.Equal("Not enough ruby. Go to the shop?", Text("messageLabel"));
+		Assert.Equal(20, P.cash);
+		Tap("MsgCancel");
 		Tap("ShopEventButton"); Tap("Shop1");	// no free slot
 		Assert.True(On("MsgOk") && P.inventory.Count == 2 && P.gold == 25000);
 	}

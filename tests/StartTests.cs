@@ -77,6 +77,37 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void AccountKeptForASecondRunFromTheSave()
+	{
+		string accounts = System.IO.Path.Combine(save, "accounts.json");
+		GameServer.GameServerHost.Stop();
+		GameServer.GameServerHost.Start(port, accounts);
+		try {
+			Load("CARTONScene");
+			SendName("Carol");
+			Assert.True(Until(() => Application.loadedLevelName == "Lobby"));
+			Assert.True(Until(() => On("AttendanceTitle")));	// the lobby chain's day 1 opens the board on a new day
+			Assert.Equal("Attendance day 1", Text("AttendanceTitle"));
+			Application.Quit();	// the next run: the save and the server's accounts come from their files, and no login
+			GameServer.GameServerHost.Stop();
+			GameServer.GameServerHost.Start(port, accounts);
+			NewRun();
+			Load("CARTONScene");
+			Tap("StartButton");
+			LobbyScene lobby = UnityEngine.Object.FindObjectOfType<LobbyScene>();
+			Assert.True(Until(() => lobby.noticeTextList.lines.Contains("Welcome, Carol!")));
+			Tap("SpecialDungeonButton");
+			Assert.True(On("BossRaid0"));
+			Assert.False(Until(() => On("AttendanceTitle"), 1f));	// the same day: the board stays closed
+			Tap("AttendanceButton");
+			Assert.Equal("Attendance day 1", Text("AttendanceTitle"));
+		} finally {
+			GameServer.GameServerHost.Stop();
+			GameServer.GameServerHost.Start(port);
+		}
+	}
+
+	[Fact]
 	public void NameOfWrongLengthSendsNothing()
 	{
 		Load("CARTONScene");

@@ -13,8 +13,9 @@ namespace NetworkModule
 {
 	/// <summary>
 	/// Sends one packet at a time to the server named by the GAME_SERVER setting ("host:port"):
-	/// one JSON line {"packet": name, "user_id": id, ...data} out, one JSON object line back. The
-	/// reply is decoded into the shapes the handlers cast to and given to PacketHandler.
+	/// one JSON line {"packet": name, "user_id": the saved user id, ...data} out (a start from the
+	/// save sends no login), one JSON object line back. The reply is decoded into the shapes the
+	/// handlers cast to and given to PacketHandler.
 	/// </summary>
 	public class NetworkManager : MonoBehaviour
 	{
@@ -47,7 +48,7 @@ namespace NetworkModule
 
 			Dictionary<string, object> request = data == null ? new Dictionary<string, object>() : new Dictionary<string, object>(data);
 			request["packet"] = packet.ToString();
-			request["user_id"] = PlayerBaseInformationManager.Instance.USER_ID;
+			request["user_id"] = PlayerStatusManager.Instance.getValue<int>(PlayerStatusManager.PlayerStatus.userId);
 			string line = JsonSerializer.Serialize(request);
 
 			Task<string> task = Task.Run(() => exchange(line));

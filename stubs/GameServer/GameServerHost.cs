@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a plain stand-in, not the real service. It listens on 127.0.0.1
 // and answers each request line (a JSON object: "packet", "user_id" and the packet's data) with one
-// JSON object line, built from the request and a small in-memory store of the accounts it created.
+// JSON object line, built from the request and a small store of the accounts it created (kept in a
+// file when Start is given one, read at start and written on change).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,7 +25,6 @@ namespace GameServer
 		{
 			public int id, exp, cash = 100, gold = 1000, ap = 5 /* Constants.COUNT_AP_MAX */, inventorySize = 20, adCount, nextUid = 1;
 			public string name, uniqueId, key, email;
-			public bool loggedIn;
 			public int[] record = new int[3];
 			public int[] weapons = new int[WeaponSlots], artifacts = new int[ArtifactSlots], lobbyItems = new int[LobbyItems];
 			public List<int[]> items = new List<int[]>();
@@ -34,10 +34,18 @@ namespace GameServer
 
 		static TcpListener listener;
 		static Dictionary<int, Account> accounts = new Dictionary<int, Account>();
+		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+		static string file, saved;
 
-		public static int Start(int port)
+		public static int Start(int port, string accountsFile = null)
 		{
 			accounts.Clear();
+			file = accountsFile;
+			saved = file != null && File.Exists(file) ? File.ReadAllText(file) : null;
+			if (saved != null)
+			{
+				foreach (KeyValuePair<int, Account> kv in JsonSerializer.Deserialize<Dictionary<int, Account>>(saved, fields)) accounts[kv.Key] = kv.Value;
+			}
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			TcpListener l = listener;
@@ -79,7 +87,11 @@ namespace GameServer
 						Dictionary<string, object> reply;
 						using (JsonDocument doc = JsonDocument.Parse(line))
 						{
-							lock (accounts) reply = answer(doc.RootElement);
+							lock (accounts)
+							{
+								reply = answer(doc.RootElement);
+								keep();
+							}
 						}
 						writer.Write(JsonSerializer.Serialize(reply) + "\n");
 						writer.Flush();
@@ -130,12 +142,12 @@ namespace GameServer
 					JsonElement d = req.GetProperty("data");
 					accounts.TryGetValue(d[0].GetInt32(), out a);
 					if (a == null || decrypt(d[1].GetString(), a.key) != a.uniqueId) return error(2);
-					a.loggedIn = true;
 					return new Dictionary<string, object> { { "result", 0 }, { "user_name", a.name } };
 				}
 			}
 
-			if (a == null || !a.loggedIn) return error(3);
+			// A known user id is answered without a login in this run: a start from the local save sends none.
+			if (a == null) return error(3);
 
 			switch (packet)
 			{
@@ -249,6 +261,16 @@ namespace GameServer
 					break;
 			}
 			return r;
+		}
+
+		// Writes the accounts to the file when they have changed.
+		static void keep()
+		{
+			if (file == null) return;
+			string json = JsonSerializer.Serialize(accounts, fields);
+			if (json == saved) return;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+			File.WriteAllText(file, saved = json);
 		}
 
 		static Dictionary<string, object> error(int code)

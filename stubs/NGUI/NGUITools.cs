@@ -15,11 +15,13 @@ public static class NGUITools
 		return go != null && go.activeInHierarchy;
 	}
 
-	/// <summary>Makes a copy of the prefab under the parent, with local position zero, no rotation and unit scale.</summary>
+	/// <summary>Makes a copy of the prefab, which wakes at once even under a hidden parent (the attendance board fills
+	/// its cells before showing its panel), and puts it under the parent with local position zero, no rotation and unit scale.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab, parent != null ? parent.transform : null);
+		GameObject go = Object.Instantiate(prefab, (Transform)null);
 		Transform t = go.transform;
+		if (parent != null) t.parent = parent.transform;
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
