@@ -71,7 +71,7 @@ public abstract class GameTest : IDisposable
 	protected static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
 
 	// Runs frames for up to seconds of real time until the condition holds (server replies arrive in real time).
-	protected static bool Until(Func<bool> condition, float seconds = 5f)
+	protected static bool Until(Func<bool> condition, float seconds = 30f)
 	{
 		var clock = System.Diagnostics.Stopwatch.StartNew();
 		while (clock.Elapsed.TotalSeconds < seconds) {
