@@ -16,7 +16,8 @@ public class AdColonyAdsMgr : AdsBaseMgr
     }
     
     /// <summary>
-    /// Only a view reported as shown grants the reward. Each init call adds another handler.
+    /// Only a view reported as shown grants the reward. The handler stays on the static event until
+    /// OnDestroy.
     /// </summary>
     protected override void init()
     {
@@ -25,13 +26,20 @@ public class AdColonyAdsMgr : AdsBaseMgr
             _appID,
             _zoneIds);
         
-        AdColony.OnVideoFinished += (ad_shown) =>
+        AdColony.OnVideoFinished += onVideoFinished;
+    }
+
+    void onVideoFinished(bool ad_shown)
+    {
+        if (ad_shown)
         {
-            if (ad_shown)
-            {
-                advertisementSuccess();
-            }
-        };
+            advertisementSuccess();
+        }
+    }
+
+    void OnDestroy()
+    {
+        AdColony.OnVideoFinished -= onVideoFinished;
     }
 
     // AdBase's overridable

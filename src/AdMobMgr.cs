@@ -26,6 +26,17 @@ public class AdMobMgr : AdsBaseMgr
         base.init();
 	}
 
+    void OnDestroy()
+    {
+        rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+        rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+        rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+        rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
+    }
+
     #region AdBase's overridable
     public override bool IsAdvertisementReady()
     {
@@ -46,8 +57,7 @@ public class AdMobMgr : AdsBaseMgr
         // Get singleton reward based video ad reference.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
         
-        // RewardBasedVideoAd.Instance is shared, so every handler added here stays attached to
-        // that one object.
+        // RewardBasedVideoAd.Instance is shared, so OnDestroy takes these handlers off again.
         rewardBasedVideo.OnAdLoaded += this.HandleRewardBasedVideoLoaded;
 
         rewardBasedVideo.OnAdFailedToLoad += this.HandleRewardBasedVideoFailedToLoad;
@@ -62,7 +72,7 @@ public class AdMobMgr : AdsBaseMgr
     }
 
     /// <summary>
-    /// Called only from init in this class.
+    /// Called from init, and after each closed video so that the next one loads.
     /// </summary>
     private void RequestRewardBasedVideo()
     {
@@ -124,6 +134,8 @@ public class AdMobMgr : AdsBaseMgr
 	public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleRewardBasedVideoClosed event received");
+
+        this.RequestRewardBasedVideo();
     }
     
     #endregion

@@ -765,7 +765,7 @@ public class LobbyScene : MonoBehaviour
         int emptySlotCount = UIInventory.Instance.GetEmptySlotCount();
         foreach (int rewardSeletcIndex in PlayerBaseInformationManager.Instance.stageRewardItemList)
         {
-            if (limit > limitItemCount)
+            if (limit >= limitItemCount)
             {
                 break;
             }

@@ -1368,6 +1368,7 @@ public class PlayerBaseInformationManager {
 
         PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.gold, Instance.gold);
         PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.cash, Instance.cash);
+        PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.inventory, Instance.inventory);
         PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.postals, Instance.postalList);
 
         PlayerStatusManager.Instance.SaveData();

@@ -315,7 +315,7 @@ public class Recorder : ScriptableObject
 							continue;
 						
 						// NOTE 현재 퀘스트값이 해당 스텝의 퀘스트값보다 작은 경우 업적 달성 메시지 처리
-						if(nextStep2._value > questValue) 
+						if(nextStep2._value > progressQuest.value) 
 							break;
 						
 						// Recorded before the popup so that each step is announced once.

@@ -59,7 +59,7 @@ public class RecycleObject : MonoBehaviour
 		}
 		else
 		{
-			Destroy( recycleObject );
+			Destroy( _component.gameObject );
 		}
 	}
 	

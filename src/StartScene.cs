@@ -397,7 +397,7 @@ public class StartScene : MonoBehaviour
         GameObject userNameInputBox = GameObject.Find("UserName");
         if(userNameInputBox != null)
         {
-            PlayerBaseInformationManager.Instance.USER_NAME = userNameInputBox.GetComponent<UIInput>().label.text;
+            PlayerBaseInformationManager.Instance.USER_NAME = userNameInputBox.GetComponent<UIInput>().value;
         }
 
         // A nickname of invalid length is dropped without a message.

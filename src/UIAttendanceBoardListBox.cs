@@ -44,9 +44,9 @@ public class UIAttendanceBoardListBox : MonoBehaviour {
 				continue;
 			}
 			
-			// Cell i sits at column i % 5 and row i / 5, e.g. i = 7 lands at (-220 + 2*110, 190 -
-			// 160) = (0, 30).
-			amakeUIObject.transform.position = new Vector3(startPos.x + (step.x * (i % countPerLine)), 
+			// Cell i sits at column i % 5 and row i / 5 under its parent, e.g. i = 7 lands at
+			// (-220 + 2*110, 190 - 160) = (0, 30).
+			amakeUIObject.transform.localPosition = new Vector3(startPos.x + (step.x * (i % countPerLine)), 
 				startPos.y + (step.y * (i / countPerLine)), 
 				0);
 			
@@ -80,10 +80,9 @@ public class UIAttendanceBoardListBox : MonoBehaviour {
 		}		
 		
 		
-		// Wraps days past the board length, e.g. day 17 becomes 2. Day 15 stays as 15, but day 30
-		// becomes 0, which marks no cell.
+		// Wraps days past the board length, e.g. day 17 becomes 2 and day 30 becomes 15.
 		if(day > needCount) {
-			day %= needCount;
+			day = (day - 1) % needCount + 1;
 		}
 		
 		foreach(UIAttendanceBoardListItem item in _items) {

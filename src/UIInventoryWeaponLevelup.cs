@@ -200,7 +200,7 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 			return;
 		}
 
-		this.UpdateItemIcon(gameItem);
+		this.UpdateItemIcon(gameItem, _equippedTargetFlag);
     }
 
 	/// <summary>
@@ -356,7 +356,7 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 			return;
 		}
 
-		this.UpdateItemIcon(invGameItem, false);
+		this.UpdateItemIcon(invGameItem, _equippedTargetFlag);
     }
 
 	/// <summary>

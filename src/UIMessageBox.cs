@@ -63,8 +63,9 @@ public class UIMessageBox : MonoBehaviour {
 	
 	private void Awake ()
 	{
-		// Only one box is addressed through the static accessors; the last Awake found wins.
-		instance = GameObject.FindObjectOfType(typeof(UIMessageBox)) as UIMessageBox;
+		// Only one box is addressed through the static accessors; the last plain box to wake wins.
+		// The subclass boxes have their own Awake, so they never take this one's place.
+		instance = this;
 	}
 	
 	private void OnDestroy ()
@@ -184,20 +185,20 @@ public class UIMessageBox : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The panel is hidden before the callback so a callback that opens another box is not blocked
-	/// by checkShow; the handled entry is then dropped and the next queued one shown.
+	/// The panel is hidden and the handled entry dropped before the callback, so a callback that
+	/// opens another box shows it at once; otherwise the next queued one is shown.
 	/// </summary>
 	public void onOkButtonClick ()
 	{
 		hide();
 		
-		if ( null != okButtonClick ) {
-			okButtonClick();
-		}
-		
 		// Subclass boxes bypass the queue, so the list may be empty here.
 		if ( informations.Count > 0 )
 			informations.RemoveAt(0);
+		
+		if ( null != okButtonClick ) {
+			okButtonClick();
+		}
 		
 		ShowMessageBox();
 	}
@@ -206,13 +207,13 @@ public class UIMessageBox : MonoBehaviour {
 	{
 		hide();
 
+		if ( informations.Count > 0 )
+			informations.RemoveAt(0);
+
 		if ( null != cancelButtonClick ) {
 			cancelButtonClick();
 		}
 		
-		if ( informations.Count > 0 )
-			informations.RemoveAt(0);
-
 		ShowMessageBox();
 	}
 

@@ -70,7 +70,8 @@ public class UINewRankingNameInputBox : MonoBehaviour {
 		if ( null != suffixLabel ) {
 			suffixLabel.color = labelColor[index];
 			
-			switch( rank ) {
+			// 11th to 13th (and 111th...) take "th"; otherwise the last digit decides, e.g. 21st.
+			switch( rank % 100 / 10 == 1 ? 0 : rank % 10 ) {
 			case 1:
 				suffixLabel.text = "st";
 				break;

@@ -10,6 +10,7 @@ public class UIOnPressShowTooltip : MonoBehaviour {
 	private void OnPress ( bool isPressed )
 	{
 		onPressFlag = isPressed;
+		StopAllCoroutines();
 		
 		if ( isPressed ) {
 			StartCoroutine(doOnPressShowToolTip());

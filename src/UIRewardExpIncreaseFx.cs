@@ -106,7 +106,8 @@ public class UIRewardExpIncreaseFx : MonoBehaviour
         if (expBar == null)
             return;
 
-        expBar.value = Mathf.Clamp01((float)cur/(float)max);
+        // A zero max is shown full, as the label shows 100%.
+        expBar.value = max > 0 ? Mathf.Clamp01((float)cur/(float)max) : 1f;
     }
 
     private IEnumerator doSetToUpdate()
@@ -166,8 +167,7 @@ public class UIRewardExpIncreaseFx : MonoBehaviour
             updateExpBar(pureCurExp, pureMaxExp);
 
             updateLv++;
-            // ExpContainer.Instance is used here without the null check applied above.
-            updateVal = ExpContainer.Instance.GetExp(updateLv);
+            updateVal = ExpContainer.Instance != null ? ExpContainer.Instance.GetExp(updateLv) : 0;
 
             if (value01 >= 1)
             {

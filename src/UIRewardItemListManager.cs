@@ -173,5 +173,11 @@ public class UIRewardItemListManager : MonoBehaviour
         }
 
         StopAllCoroutines();
+
+        // A stopped open-all run can no longer resume recycling, so it resumes here.
+        if (_uiScrollViewRecycle != null)
+        {
+            _uiScrollViewRecycle.enabled = true;
+        }
     }
 }

@@ -10,7 +10,7 @@ public class UITweenGroupList : MonoBehaviour {
 
 	/// <summary>
 	/// Every non-null target must report once through onFinished before the finish events fire;
-	/// null entries in targets are still counted here.
+	/// null entries in targets are not counted.
 	/// </summary>
 	private int	itemCountMaxInProcess;	// Process count.
 	private int	itemCountCurInProcess;
@@ -30,8 +30,8 @@ public class UITweenGroupList : MonoBehaviour {
 				continue;
 			}
 			item.finishAction	+= onFinished;
+			itemCountMaxInProcess++;
 		}
-		itemCountMaxInProcess	= targets.Length;
 	}
 	
 	private void Show(bool forward) {

@@ -105,7 +105,7 @@ public class UiInventoryTooltip: MonoBehaviour {
 		// Null item hides the background and returns before repositioning, so the tooltip stays
 		// where it was.
 		if (item ==	null) {
-			NGUITools.SetActive(backgroundSprite.gameObject, false);
+			if (backgroundSprite != null) NGUITools.SetActive(backgroundSprite.gameObject, false);
 			return;
 		}
 

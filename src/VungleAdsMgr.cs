@@ -44,6 +44,11 @@ public class VungleAdsMgr : AdsBaseMgr {
             Vungle.onResume();
         }
     }
+    void OnDestroy()
+    {
+        Vungle.onAdFinishedEvent -= advertisementSuccess;
+    }
+
     public override bool IsAdvertisementReady()
     {
         return Vungle.isAdvertAvailable();        
@@ -57,11 +62,9 @@ public class VungleAdsMgr : AdsBaseMgr {
         {
         };
 
-        // The handlers are added to static events, once per init call.
-        Vungle.onAdFinishedEvent += (AdFinishedEventArgs args) =>
-        {
-            advertisementSuccess(args);
-        };
+        // The handlers are added to static events, once per init call; OnDestroy takes the reward
+        // handler off again.
+        Vungle.onAdFinishedEvent += advertisementSuccess;
 
         Vungle.adPlayableEvent += (isAdAvailable) =>
         {

@@ -199,8 +199,8 @@ public class DataTests : GameTest
 		Assert.False(box.CheckAndHide());
 
 		UITweenGroupList list = Scenes.Add<UITweenGroupList>("Tweens");
-		list.targets = new[] { Scenes.Add<UITweenGroup>("A", list.gameObject), Scenes.Add<UITweenGroup>("B", list.gameObject) };
-		list.targets[1].duration = 0.6f;
+		list.targets = new[] { Scenes.Add<UITweenGroup>("A", list.gameObject), null, Scenes.Add<UITweenGroup>("B", list.gameObject) };	// an empty slot
+		list.targets[2].duration = 0.6f;
 		list.onFinishedEnableEvent.Add(new EventDelegate(() => opened++));
 		list.onFinishedDisableEvent.Add(new EventDelegate(() => closed++));
 		list.gameObject.AddComponent<UIOnDoubleClick>().onDoubleClick.Add(new EventDelegate(() => doubled++));

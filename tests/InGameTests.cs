@@ -270,7 +270,9 @@ public class InGameTests : GameTest
 		posY.OnUpdate();
 		Assert.True(posY.Finished);
 		var landY = new CartonConditionCheck { gameObject = self, _ConditionType = CartonActionEnums.ActionCheckCondition.landform_Position_Y, _ConditionValue = -1f };
+		land.tag = "Untagged";	// no landform above the npc yet: it waits and looks again
 		Assert.False(Run(landY, npc, 0.2f));
+		land.tag = c_gameTag.LandForm;
 		land.transform.position = new Vector3(0f, -2f, 0f);
 		landY.OnUpdate();
 		Assert.True(landY.Finished);

@@ -51,7 +51,8 @@ public class LobbyExtrasTests : GameTest
 	{
 		Enter(0);
 		UIAchievementCompleteBox box = Get<UIAchievementCompleteBox>();
-		Recorder.In.UpdateQuest(100002, 10000);	// steps 1 and 2 reached at once: two announcements
+		Recorder.In.UpdateQuest(100002, 600);
+		Recorder.In.UpdateQuest(100002, 9400);	// the total reaches steps 1 and 2 at once: two announcements
 		Recorder.In.UpdateQuest(100002, 0);
 		Assert.Equal(2, box.informations.Count);
 		Recorder.In.UpdateQuest(100002, 200000);	// step 3, the value clamped to its target
@@ -67,8 +68,12 @@ public class LobbyExtrasTests : GameTest
 	public void AttendanceBoardShowsTheDaysItems()
 	{
 		Enter(0);
+		UIAttendanceBoardListBox board = Get<UIAttendanceBoardListBox>();
+		board.transform.localScale = new Vector3(0.002f, 0.002f, 1f);	// a UI root's scale
+		board.day = 30;	// the second round's last day
 		Tap("AttendanceButton");
-		Assert.True(On("AttendanceTitle"));
+		Assert.Equal("Attendance day 15", Text("AttendanceTitle"));
+		Assert.Equal(new Vector3(0f, 30f, 0f), board.prefabParent.transform.GetChild(7).localPosition);	// column 2, row 1
 		string[] counts = EngineHost.AllObjects.Where(g => g.name == "DayCount" && g.activeInHierarchy).Select(g => g.GetComponent<UILabel>().text).ToArray();
 		Assert.Equal(15, counts.Length);
 		Assert.Equal(new[] { "x 1,000", "x 2,000", "x 50", "x 150" }, new[] { counts[0], counts[1], counts[4], counts[14] });
@@ -222,6 +227,11 @@ public class LobbyExtrasTests : GameTest
 		Assert.Equal(0, P.gold);
 		Assert.InRange(M.randomLobbyItemIndex, 0, 3);
 		Assert.True(On("AdLobbyItemWait"));
+		foreach (AdsBaseMgr net in new AdsBaseMgr[] { Get<AdMobMgr>(), Get<AdColonyAdsMgr>(), Get<VungleAdsMgr>() }) net.infoList = Get<AdvertisementManager>().infoList;	// networks that hold the reward slots too
+		Load("Lobby");	// a new lobby: the last one's networks no longer answer
+		int cash = P.cash;
+		foreach (AdsBaseMgr net in new AdsBaseMgr[] { Get<AdMobMgr>(), Get<AdMobMgr>(), Get<AdColonyAdsMgr>(), Get<VungleAdsMgr>() }) net.ShowAdvertisement();
+		Assert.Equal(cash + 12, P.cash);	// 3 ruby a view, each once; AdMob loads a new video after each
 	}
 
 	[Fact]

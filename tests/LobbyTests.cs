@@ -72,6 +72,12 @@ public class LobbyTests : GameTest, IDisposable
 		Find("RewardItem").SendMessage("OnPress", true);	// held: the tooltip
 		EngineHost.Wait(0.5f);
 		Assert.Equal("Blaster", Text("itemNameLabel"));
+		UIRewardItemListManager list = Find("RewardItemList").GetComponent<UIRewardItemListManager>();
+		UIScrollViewRecycle recycle = list.gameObject.AddComponent<UIScrollViewRecycle>();
+		list.Refresh(); list.OpenAll();
+		Assert.False(recycle.enabled);	// no recycling while the chests open
+		list.gameObject.SetActive(false); list.gameObject.SetActive(true);	// closed and opened again meanwhile
+		Assert.True(recycle.enabled);
 		Tap("RewardOkButton");
 		Assert.True(St == State.lobby && On("LobbyPanel"));
 	}
@@ -88,6 +94,13 @@ public class LobbyTests : GameTest, IDisposable
 		P.artifactList[0] = 9; P.inventory.Add(new PlayerInventory { uid = 9, index = 2001, equipmentGrade = 1 });	// exp +1%
 		Reward(1, 0f, 500, 185);
 		Assert.Equal(new[] { 732, 202 }, new[] { P.gold, P.exp });	// 500 * 1.2 + 125, +1% (level); 185 + 15, +1% (artifact)
+		Roll(new Fixed(800000));	// box 100101 gives weapon 1001
+		int owned = P.inventory.Count;
+		SceneManager.LoadStageInfo(new StageLevelInfo { _type = StageType.special });
+		P.stageRewardItemList = new List<int> { 100101, 100101 };
+		M.setValue(S.sceneLobbyLoadState, LobbyScene.LoadState.reward);
+		Load("Lobby");
+		Assert.Equal(owned + 1, P.inventory.Count);	// a special stage grants one item
 	}
 
 	[Fact]
@@ -253,6 +266,12 @@ public class LobbyTests : GameTest, IDisposable
 		Assert.Equal(100018, P.postalList.Values.Last().item_index);
 		Assert.Equal((posts + 1).ToString(), Text("PostCountLabel"));
 		Assert.True(P.lastLimitedPurchaseTimeInfos.ContainsKey(2001));
+		ShopElement pack = ShopContainer.Instance.GetElement(2004);
+		pack.item_type = ItemType.weapon; pack.item_index = 1001;	// a cash product that holds a weapon
+		try { P.BuyItemAddCashProc("event2_ruby_1370_g39"); }
+		finally { pack.item_type = ItemType.etc; pack.item_index = 2; }
+		M.LoadData();
+		Assert.Contains(M.getValue<List<PlayerInventory>>(S.inventory), x => x.index == 1001);	// saved with the purchase
 	}
 
 	[Fact]
@@ -271,6 +290,20 @@ public class LobbyTests : GameTest, IDisposable
 		Assert.True(P.artifactList[2] == -1 && St == State.lobby);
 		Tap("Artifact2Lock"); Tap("AmountOk"); Tap("MsgOk");
 		Assert.True(St == State.shop && On("ShopPanel"));
+
+		int seen = 0;
+		UIMessageBox.showOk("First", "OK", () => UIMessageBox.showOk("Second", "OK", () => seen++));
+		Tap("MsgOk");
+		Assert.Equal("Second", Text("messageLabel"));	// the box queued by the callback, not the one handled
+		Tap("MsgOk");
+		Assert.True(seen == 1 && !UIMessageBox.IsShow());
+		GameObject plain = Find("MessageBox");
+		plain.SetActive(false);
+		GameObject late = UnityEngine.Object.Instantiate(plain, (Transform)null);
+		late.SetActive(true);	// a plain box that wakes after the price and image boxes
+		UIMessageBox.showOk("Plain", "OK");
+		Assert.Equal("Plain", late.GetComponent<UIMessageBox>().messageLabel.text);
+		Assert.NotEqual("Plain", Find("MessageBoxIconAmount").GetComponent<UIMessageBox>().messageLabel.text);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api). Not the real library: a rewarded video
-// is loaded at once, and showing it runs opening, started, rewarded and closed at once.
+// is loaded at once, and showing it uses it up and runs opening, started, rewarded and closed at once.
 using System;
 using System.Collections.Generic;
 
@@ -93,13 +93,14 @@ namespace GoogleMobileAds.Api
 			return loaded;
 		}
 
-		/// <summary>Plays the whole video at once; the video stays loaded for the next show.</summary>
+		/// <summary>Plays the whole video at once; the next show needs a new LoadAd.</summary>
 		public void Show()
 		{
 			if (!loaded)
 			{
 				return;
 			}
+			loaded = false;
 			if (OnAdOpening != null)
 			{
 				OnAdOpening(this, EventArgs.Empty);

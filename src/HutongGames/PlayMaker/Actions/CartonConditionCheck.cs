@@ -57,7 +57,7 @@ namespace HutongGames.PlayMaker.Actions
 			if( _ConditionType == CartonActionEnums.ActionCheckCondition.landform_Position_Y )
 			{
                 getLandformParent();
-                if (landformTransform.position.y <= _ConditionValue.Value)
+                if (landformTransform != null && landformTransform.position.y <= _ConditionValue.Value)
                 {
 					Finish();
 					return;
