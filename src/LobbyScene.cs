@@ -1123,9 +1123,8 @@ public class LobbyScene : MonoBehaviour
     {
         System.DateTime curTime = PlayerStatusManager.Instance.getValue<System.DateTime>(PlayerStatusManager.PlayerStatus.lastLoginTime);
         System.DateTime lastSeenNoticeTime = PlayerStatusManager.Instance.getValue<System.DateTime>(PlayerStatusManager.PlayerStatus.lastLocalNoticeTime);
-        System.DateTime oldTime = lastSeenNoticeTime;
 
-        System.TimeSpan span = curTime.Subtract(oldTime);
+        System.TimeSpan span = curTime.Subtract(lastSeenNoticeTime);
         if (span.Days > 0 || span.Hours >= 6)
         {
             PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.lastLocalNoticeTime, curTime);

@@ -38,7 +38,7 @@ public static class ObjectPool
 		Pool pool;
 		if(!pools.TryGetValue(prefab, out pool))
 		{
-			T made = Object.Instantiate(prefab, position, rotation) as T;
+			T made = Object.Instantiate(prefab, position, rotation);
 			made.gameObject.SetActive(true);
 			return made;
 		}
@@ -53,7 +53,7 @@ public static class ObjectPool
 
 		if(obj == null)
 		{
-			obj = Object.Instantiate(prefab, position, rotation) as T;
+			obj = Object.Instantiate(prefab, position, rotation);
 			pool.created++;
 			spawnedFrom[obj] = prefab;
 		}

@@ -341,7 +341,7 @@ public class Stage : BaseSpawner {
 		
 		StagePieceData stagePieceSpawner = null;
 		// A missing piece name leaves the data null and hands it to the piece anyway.
-		bool dicRet = StagePieceContainer.Instance.Elements.TryGetValue(data.stagePieceName, out stagePieceSpawner);
+		StagePieceContainer.Instance.Elements.TryGetValue(data.stagePieceName, out stagePieceSpawner);
 
 		obj.Load(stagePieceSpawner,sequence);
 		obj.Proc();

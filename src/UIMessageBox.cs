@@ -231,21 +231,13 @@ public class UIMessageBox : MonoBehaviour {
 	
 	public static void networkDisconnectMaintenance ()
 	{
-		string url = string.Empty;
-		
-		url = "https://mobile.twitter.com/example_studio";
-		
-		Application.OpenURL(url);
+		Application.OpenURL("https://mobile.twitter.com/example_studio");
 		Application.Quit();
 	}
 	
 	public static void networkDisconnectClientUpdate ()
 	{
-		string url = string.Empty;
-		
-		url = "market://details?id=com.example.app";
-		
-		Application.OpenURL(url);
+		Application.OpenURL("market://details?id=com.example.app");
 		Application.Quit();
 	}
 	

@@ -61,7 +61,7 @@ public class UIPlayerMoneyAp : MonoBehaviour {
 			label.text = string.Format("{0}/{1}", info.AP, Constants.COUNT_AP_MAX);
 			break;
 		case playerMoneyApType.exp:
-			label.text = string.Format("LV.{0}", ExpContainer.Instance != null ? (int)ExpContainer.Instance.GetMyUserLevel() : 0);
+			label.text = string.Format("LV.{0}", ExpContainer.Instance != null ? ExpContainer.Instance.GetMyUserLevel() : 0);
 			break;
 		case playerMoneyApType.nickName:
 			label.text = _nickName;

@@ -20,7 +20,7 @@ public class UIShopRandomEquipResult : MonoBehaviour {
 	/// </summary>
 	public bool IsCashDraw(int index) {
 		ShopElement element = ShopContainer.Instance != null ? ShopContainer.Instance.GetElement(index) : null;
-		return element != null && (PriceType)element.price_type == PriceType.cash && (ItemType)element.item_type == ItemType.random_box;
+		return element != null && element.price_type == PriceType.cash && element.item_type == ItemType.random_box;
 	}
 
 	public void Show(InventoryGameItem item, int index) {

@@ -767,7 +767,7 @@ namespace NetworkModule
                             {
                                 setValue = 0;
                             }
-                            else if(i < Constants.USERLEVEL_USE_ARTIFACTSLOT.Length && ExpContainer.Instance != null && (int)ExpContainer.Instance.GetMyUserLevel() >= Constants.USERLEVEL_USE_ARTIFACTSLOT[i])
+                            else if(i < Constants.USERLEVEL_USE_ARTIFACTSLOT.Length && ExpContainer.Instance != null && ExpContainer.Instance.GetMyUserLevel() >= Constants.USERLEVEL_USE_ARTIFACTSLOT[i])
                             {
                                 setValue = 0;
                             }
