@@ -834,7 +834,7 @@ public class LobbyScene : MonoBehaviour
             if (!noRemainStage)
             {
                 float weight = 0.1f;
-                if (stageClearState == 1)
+                if (stageClearState == (int)StageClearState.clear)
                 {
                     weight = 0.5f;
                 }
@@ -901,7 +901,7 @@ public class LobbyScene : MonoBehaviour
         }
         
         PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.rewardGold, gold);
-        PlayerBaseInformationManager.Instance.InsertItem(ItemType.etc, 0, 1, 0, gold, true); //무조건 보상 골드 성공
+        PlayerBaseInformationManager.Instance.InsertItem(ItemType.etc, 0, (int)PresentType.gold, 0, gold, true); //무조건 보상 골드 성공
 
         CartonGpgHelper.IncrementingAchievement(GameAchievementType.GoldCollector, gold, true);
 
@@ -1377,7 +1377,7 @@ public class LobbyScene : MonoBehaviour
                     List<object> itemLog = new List<object>();
                     itemLog.Add(new int[] { (int)ItemType.cash
                                     , 0
-                                    , 2
+                                    , (int)PresentType.cash
                                     , 0
                                     , 3 });
                     PlayerBaseInformationManager.Instance.InsertRemoveItemList(itemLog.ToArray(), true);

@@ -761,7 +761,7 @@ public class PlayerBaseInformationManager {
                     break;
             }
 
-            if (achiveType != 0)
+            if (achiveType != GameAchievementType.None)
             {
                 CartonGpgHelper.IncrementingAchievement(achiveType, 1, false);
             }
@@ -775,20 +775,20 @@ public class PlayerBaseInformationManager {
 			case ItemType.etc:
 			switch(index)
 			{
-				case 4:
+				case (int)PresentType.ap:
 				// Keeps the AP from before the gain so the caller can compare old and new values.
 				preApVal = ap;
 				ap += count;
 				UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.ap);
 				break;
-				case 3:
+				case (int)PresentType.friendPoint:
 				friendPoint += count;
 				break;
-				case 2:
+				case (int)PresentType.cash:
 				cash += count;
 				UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.cash);
 				break;
-				case 1:
+				case (int)PresentType.gold:
 				gold += count;
 				UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.gold);
 				break;
@@ -844,14 +844,14 @@ public class PlayerBaseInformationManager {
 			// Index 4 has no case here, so AP is never removed by this method.
 			switch(index)
 			{
-				case 3:
+				case (int)PresentType.friendPoint:
 				friendPoint -= count;
 				break;
-				case 2:
+				case (int)PresentType.cash:
 				cash -= count;
 				UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.cash);
 				break;
-				case 1:
+				case (int)PresentType.gold:
 				gold -= count;
 				UIPlayerMoneyAp.UpdatePlayerMoneyAp(UIPlayerMoneyAp.playerMoneyApType.gold);
 				break;

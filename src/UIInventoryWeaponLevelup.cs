@@ -274,7 +274,7 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 		// First entry in the remove list carries the gold cost in its last field; material entries
 		// after it carry 0 there.
 		removeEquipList.Add(new int[] {
-			(int)6,
+			(int)ItemType.etc,
 			0,
 			1,
 			0,

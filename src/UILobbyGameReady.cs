@@ -119,7 +119,7 @@ public class UILobbyGameReady : MonoBehaviour {
 		//소비한 로비 아이템 변경 내역 전송
 		var itemChnageList = new System.Collections.Generic.List<object>();
 		// Gold use is sent as its own entry, carrying the total gold spent on boost items.
-		itemChnageList.Add ( new int[] { 6, 0, 1, 0, PlayerStatusManager.Instance.usedGoldToBuyLobbyItem } ); //gold를 소비한 건 우선 따로 계산
+		itemChnageList.Add ( new int[] { (int)ItemType.etc, 0, 1, 0, PlayerStatusManager.Instance.usedGoldToBuyLobbyItem } ); //gold를 소비한 건 우선 따로 계산
 		int itemValue = 0;
 		for (int i = 0; i < PlayerStatusManager.Instance.purchasedLobbyItems.Length; i++) 
 		{
@@ -131,7 +131,7 @@ public class UILobbyGameReady : MonoBehaviour {
 			{
 				// Owned boost items are sent with a count of 1 only as a usage marker. Items
 				// bought with gold and owning none are left out.
-				itemChnageList.Add ( new int[] { 1, 0, i, 0, 1 } ); //loppyItem을 소비한 건 로컬 수치 계산에서 이미 임의로 조정됐으므로 서버로는 수치 변경 없이 소비 여부만 보냄
+				itemChnageList.Add ( new int[] { (int)ItemType.lobby_item, 0, i, 0, 1 } ); //loppyItem을 소비한 건 로컬 수치 계산에서 이미 임의로 조정됐으므로 서버로는 수치 변경 없이 소비 여부만 보냄
 			}
 		}
 

@@ -38,7 +38,7 @@ public class UIOnClickShowMessageBox : MonoBehaviour {
 			PriceType priceType = PriceType.cash;
 			// Column 0 is the currency code (1 gold, otherwise cash), column 1 the price.
 			int priceTypeInt = Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 0];
-			if (priceTypeInt == 1) {
+			if (priceTypeInt == (int)PriceType.gold) {
 				priceType = PriceType.gold;
 			}
 			
@@ -60,7 +60,7 @@ public class UIOnClickShowMessageBox : MonoBehaviour {
 		// Codes other than 1 and 2 are treated as gold.
 		switch( Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 0] )
 		{
-		case 1:
+		case (int)PriceType.gold:
 		default:
 			// 골드
 			money = (null != PlayerBaseInformationManager.Instance) ? PlayerBaseInformationManager.Instance.gold : 0;
@@ -69,7 +69,7 @@ public class UIOnClickShowMessageBox : MonoBehaviour {
 				return;
 			}
 			break;
-		case 2:
+		case (int)PriceType.cash:
 			// 캐시
 			money = (null != PlayerBaseInformationManager.Instance) ? PlayerBaseInformationManager.Instance.cash : 0;
 			if ( money < Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 1] ) {
@@ -93,7 +93,7 @@ public class UIOnClickShowMessageBox : MonoBehaviour {
 		
 		// 패킷 만들어서 InsertRemoveItemList에 추가
 		System.Collections.Generic.List<object>	list = new System.Collections.Generic.List<object>();
-		list.Add(new int[]{6, 0, Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 0], 0, Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 1]});
+		list.Add(new int[]{(int)ItemType.etc, 0, Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 0], 0, Constants.PRICEINFOS_BUY_ARTIFACTSLOT[_buyArtifactSlotIndex, 1]});
 		PlayerBaseInformationManager.Instance.InsertRemoveItemList(list.ToArray(), false);
 		PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.gold, PlayerBaseInformationManager.Instance.gold);
 		PlayerStatusManager.Instance.SaveData();

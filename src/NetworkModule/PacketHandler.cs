@@ -474,9 +474,9 @@ namespace NetworkModule
                 // reward_gold and exp must both be present and numeric. A missing key throws here.
                 int rewardGold = int.Parse(data.ToString());
                 PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.rewardGold, rewardGold);
-                // The gold reward is added as an etc item with index 0, which is how gold is
+                // The gold reward is added as an etc item with index 1, which is how gold is
                 // carried in the inventory.
-                PlayerBaseInformationManager.Instance.InsertItem(ItemType.etc, 0, 1, 0, rewardGold, true);
+                PlayerBaseInformationManager.Instance.InsertItem(ItemType.etc, 0, (int)PresentType.gold, 0, rewardGold, true);
                 CartonGpgHelper.IncrementingAchievement(GameAchievementType.GoldCollector, rewardGold, true);
 
                 resultData.TryGetValue("exp", out data);
