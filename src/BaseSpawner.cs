@@ -35,9 +35,8 @@ public class BaseSpawner : RecycleObject {
 	/// <param name='meter'>
 	/// Meter.
 	/// </param>
-	public float convertTimeToMeter(int meter) {
-		// Despite the name this turns meters into seconds: 50 m at a weight of 10 m/s gives 5 s.
-		float time = (float)meter / (float)Constants.METER_WIEGHT;
-		return time;
+	public float convertMeterToTime(int meter) {
+		// 50 m at a weight of 10 m/s gives 5 s.
+		return (float)meter / Constants.METER_WIEGHT;
 	}
 }

@@ -839,11 +839,11 @@ public class LobbyScene : MonoBehaviour
                     weight = 0.5f;
                 }
 
-                StageRewardElement ringInfo = StageRewardXml.GetStageReward(stageInfo._type, stageInfo._difficulty, stageInfo._level);
-                if (ringInfo != null)
+                StageRewardElement stageReward = StageRewardXml.GetStageReward(stageInfo._type, stageInfo._difficulty, stageInfo._level);
+                if (stageReward != null)
                 {
-                    gold += (int)(ringInfo.min_gold * weight);
-                    exp += (int)(ringInfo.min_exp * weight);
+                    gold += (int)(stageReward.min_gold * weight);
+                    exp += (int)(stageReward.min_exp * weight);
                 }
             }
 

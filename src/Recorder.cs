@@ -309,17 +309,17 @@ public class Recorder : ScriptableObject
 				{
 					for(int i = 0; i < elements.Count; ++i)
 					{
-						QuestStepElement nextStep2 = elements[i];
+						QuestStepElement stepElement = elements[i];
 						
-						if(nextStep2._step <= _completeSteps[questId])
+						if(stepElement._step <= _completeSteps[questId])
 							continue;
 						
 						// NOTE 현재 퀘스트값이 해당 스텝의 퀘스트값보다 작은 경우 업적 달성 메시지 처리
-						if(nextStep2._value > progressQuest.value) 
+						if(stepElement._value > progressQuest.value) 
 							break;
 						
 						// Recorded before the popup so that each step is announced once.
-						_completeSteps[questId] = nextStep2._step;
+						_completeSteps[questId] = stepElement._step;
 
 						if(_uiAchievementCompleteBox == null)
 						{
@@ -328,7 +328,7 @@ public class Recorder : ScriptableObject
 						
 						if(_uiAchievementCompleteBox != null)
 						{
-							_uiAchievementCompleteBox.Show(Localization.Get(nextStep2._titleId), Localization.Get(nextStep2._descriptionId));
+							_uiAchievementCompleteBox.Show(Localization.Get(stepElement._titleId), Localization.Get(stepElement._descriptionId));
 						}	
 					}
 				}

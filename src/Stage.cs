@@ -144,13 +144,13 @@ public class Stage : BaseSpawner {
 		// 스테이지 스테이지레벨별 보상 획득 
 		StageRewardElement stageRewardElement = StageRewardXml.GetStageReward(stageLevelInfo._type, stageLevelInfo._difficulty, stageLevelInfo._level);
 		if(stageRewardElement != null) {
-			int itemType = stageRewardElement.reward_item;
+			int rewardBoxIndex = stageRewardElement.reward_item;
 			// Random.Range with ints never returns the max, so gold and exp stay below max_gold
 			// and max_exp.
 			int gold = UnityEngine.Random.Range(stageRewardElement.min_gold, stageRewardElement.max_gold);
 			int exp = UnityEngine.Random.Range(stageRewardElement.min_exp, stageRewardElement.max_exp);
 
-			PlayerBaseInformationManager.Instance.stageRewardItemList.Add(itemType);
+			PlayerBaseInformationManager.Instance.stageRewardItemList.Add(rewardBoxIndex);
 			PlayerBaseInformationManager.Instance.stageRewardExp += exp;
 			PlayerBaseInformationManager.Instance.stageRewardGold += gold;
 		}

@@ -40,7 +40,7 @@ public class StagePiece : BaseSpawner
 		float time = 0;
 		foreach(StagePieceSpawnElement spawn in spawns)
 		{
-			float at = convertTimeToMeter(spawn.meter);
+			float at = convertMeterToTime(spawn.meter);
 			if(at > time)
 			{
 				yield return new WaitForSeconds(at - time);

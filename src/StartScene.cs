@@ -212,14 +212,14 @@ public class StartScene : MonoBehaviour
         float timeTick = 1f;
 
         float endTime = Time.time + timeTick;
-        float passedTime = endTime - Time.time;
+        float leftTime = endTime - Time.time;
 
-        while (passedTime > 0f) {
-            blackSprite.alpha = Mathf.Clamp01(passedTime / timeTick);
+        while (leftTime > 0f) {
+            blackSprite.alpha = Mathf.Clamp01(leftTime / timeTick);
 
             yield return null;
 
-            passedTime = endTime - Time.time;
+            leftTime = endTime - Time.time;
         }
 
         // Sets alpha exactly to 0 because the last frame of the loop can leave a small remainder.
@@ -256,9 +256,9 @@ public class StartScene : MonoBehaviour
             double lastApUseTime = PlayerStatusManager.Instance.getValue<double>(PlayerStatusManager.PlayerStatus.apLastUseTime);
             // Elapsed seconds are measured on the UTC+9 clock, the same clock apLastUseTime is
             // stored in.
-            double nowTick = CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)) - lastApUseTime;
+            double elapsedTick = CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)) - lastApUseTime;
 
-            int addApCount = (int)(nowTick/Constants.TIME_SECOND_AP_CHARGE);
+            int addApCount = (int)(elapsedTick/Constants.TIME_SECOND_AP_CHARGE);
             if (addApCount > 0)
             {
                 nextAp += addApCount;
@@ -275,7 +275,7 @@ public class StartScene : MonoBehaviour
             {
                 // Keeps the partial interval: with a 300 s interval and 750 s elapsed, 2 points
                 // are added, 150 s is left, and the last-use time moves back to 150 s ago.
-                leftTick = nowTick % Constants.TIME_SECOND_AP_CHARGE;
+                leftTick = elapsedTick % Constants.TIME_SECOND_AP_CHARGE;
                 lastApUseTime = CartonUnityHelper.ConvertToUnixTimeStampKorea(DateTime.UtcNow.AddHours(9)) - leftTick;
 
                 
@@ -353,19 +353,19 @@ public class StartScene : MonoBehaviour
         float timeTick = 1f;
 
         float endTime = Time.time + timeTick;
-        float passedTime = endTime - Time.time;
+        float leftTime = endTime - Time.time;
 
-        while (passedTime > 0f) {
+        while (leftTime > 0f) {
             if(flag) {
-                startWidget.alpha = 1f - Mathf.Clamp01(passedTime / timeTick);
+                startWidget.alpha = 1f - Mathf.Clamp01(leftTime / timeTick);
             }
             else {
-                startWidget.alpha = Mathf.Clamp01(passedTime / timeTick);
+                startWidget.alpha = Mathf.Clamp01(leftTime / timeTick);
             }
 
             yield return null;
 
-            passedTime = endTime - Time.time;
+            leftTime = endTime - Time.time;
         }
 
         if(flag) {

@@ -91,12 +91,12 @@ public class UIAchievementListItem : MonoBehaviour {
 		
 		
 		// 데이터 저장.
-		int conditionVa = 0;
+		int conditionValue = 0;
 		int rewardItemIndex = 0;
 		int rewardCount = 0;
 		
 		if(element != null) {
-			conditionVa = element._value;
+			conditionValue = element._value;
 			rewardItemIndex = element._rewardIndex;
 			rewardCount = element._rewardCount;
 		}
@@ -117,7 +117,7 @@ public class UIAchievementListItem : MonoBehaviour {
 			conditionLabel.text = string.Format("{0}({1}/{2})", 
 				Localization.Get(element._descriptionId), 
 				curValue, 
-				conditionVa);
+				conditionValue);
 		}
 		
 		if(backgroundSprite != null) {
@@ -165,7 +165,7 @@ public class UIAchievementListItem : MonoBehaviour {
 				string iconName = string.Empty;
 				int rank = 0;
 				string leftText = string.Empty;
-				string levelText = string.Empty;
+				string rightText = string.Empty;
 				
 				CartonUnityHelper.CheckUIEquipmentIconInformation(
 					new InventoryGameItem(null, 
@@ -178,7 +178,7 @@ public class UIAchievementListItem : MonoBehaviour {
 					ref iconName, 
 					ref rank, 
 					ref leftText, 
-					ref levelText
+					ref rightText
 					, false
 				);
 				

@@ -39,18 +39,18 @@ public class UIAttendanceBoardListBox : MonoBehaviour {
 		UIAttendanceBoardListItem listItem = null;
 		
 		for(int i = 0; i < needCount; i++) {
-			GameObject amakeUIObject = NGUITools.AddChild(prefabParent, prefab);
-			if(amakeUIObject == null) {
+			GameObject cellObject = NGUITools.AddChild(prefabParent, prefab);
+			if(cellObject == null) {
 				continue;
 			}
 			
 			// Cell i sits at column i % 5 and row i / 5 under its parent, e.g. i = 7 lands at
 			// (-220 + 2*110, 190 - 160) = (0, 30).
-			amakeUIObject.transform.localPosition = new Vector3(startPos.x + (step.x * (i % countPerLine)), 
+			cellObject.transform.localPosition = new Vector3(startPos.x + (step.x * (i % countPerLine)), 
 				startPos.y + (step.y * (i / countPerLine)), 
 				0);
 			
-			listItem = amakeUIObject.GetComponent<UIAttendanceBoardListItem>();
+			listItem = cellObject.GetComponent<UIAttendanceBoardListItem>();
 			if(listItem == null) {
 				continue;
 			}

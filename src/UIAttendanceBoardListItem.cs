@@ -50,7 +50,7 @@ public class UIAttendanceBoardListItem : MonoBehaviour {
 		string iconName = string.Empty;
 		int rank = 0;
 		string leftText = string.Empty;
-		string levelText = string.Empty;
+		string rightText = string.Empty;
 		
 		CartonUnityHelper.CheckUIEquipmentIconInformation(
 			item, 
@@ -58,7 +58,7 @@ public class UIAttendanceBoardListItem : MonoBehaviour {
 			ref iconName, 
 			ref rank, 
 			ref leftText, 
-			ref levelText
+			ref rightText
 		, false);
 		
 		if(_uiEquipmentIcon != null) {

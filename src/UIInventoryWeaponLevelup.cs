@@ -127,9 +127,9 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 
 		// 作成武器の武器が限界突破ならスキップ
 		if (_cnt == 0) {
-			int l = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(newItem.exp) : 0;
-			int m = (EquipStoreContainer.Instance != null) ? EquipStoreContainer.Instance.getLevelupMax(newItem.currentType, newItem.grade) : 0;
-			if (l >= m) {
+			int level = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(newItem.exp) : 0;
+			int maxLevel = (EquipStoreContainer.Instance != null) ? EquipStoreContainer.Instance.getLevelupMax(newItem.currentType, newItem.grade) : 0;
+			if (level >= maxLevel) {
 				return;
 			}
 		}
@@ -193,9 +193,9 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 		}
 
 		// 限界突破になっていたら、武器欄も閉じます。
-		int l = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(gameItem.exp) : 0;
-		int m = (EquipStoreContainer.Instance != null) ? EquipStoreContainer.Instance.getLevelupMax(gameItem.currentType, gameItem.grade) : 0;
-		if (l >= m) {
+		int level = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(gameItem.exp) : 0;
+		int maxLevel = (EquipStoreContainer.Instance != null) ? EquipStoreContainer.Instance.getLevelupMax(gameItem.currentType, gameItem.grade) : 0;
+		if (level >= maxLevel) {
 			this.afterEquippedTargetClear();
 			return;
 		}
@@ -349,9 +349,9 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 		}
 
 		// 限界突破になっていたら、武器欄も閉じます。
-		int l = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(invGameItem.exp) : 0;
+		int level = (WeaponLevelupContainer.Instance != null) ? WeaponLevelupContainer.Instance.GetLevel(invGameItem.exp) : 0;
 		// Reaching the max level ends levelup for this weapon, so it is not reselected.
-		if (l >= maxLevel) {
+		if (level >= maxLevel) {
 			this.afterEquippedTargetClear();
 			return;
 		}

@@ -38,12 +38,12 @@ public class UIItemCatalogueListItem : MonoBehaviour
 		// Icon更新
 		if (_uiEquipmentIcon != null) {
 			UIAtlas atlas = null;
-			string prefix = string.Empty;
-			int level = 0;
-			string runeName = string.Empty;
-			string subName = string.Empty;
-			CartonUnityHelper.CheckUIEquipmentIconInformation(_item, ref atlas, ref prefix, ref level, ref runeName, ref subName, false);
-			_uiEquipmentIcon.UpdateIcon(atlas, prefix, level, runeName, string.Empty);
+			string spriteName = string.Empty;
+			int grade = 0;
+			string leftText = string.Empty;
+			string rightText = string.Empty;
+			CartonUnityHelper.CheckUIEquipmentIconInformation(_item, ref atlas, ref spriteName, ref grade, ref leftText, ref rightText, false);
+			_uiEquipmentIcon.UpdateIcon(atlas, spriteName, grade, leftText, string.Empty);
 		}
 	}
 

@@ -174,10 +174,10 @@ public class UILobbyGameReady : MonoBehaviour {
 		PlayerStatusManager.Instance.SaveData();		
 
 		//스테이지 정보를 셋팅하고 난 뒤라야 Stage씬에서 턴 정보를 이용해 몬스터 목록(enemydata: 턴이 끝나는 조건분류?)을 셋팅해준다
-		bool flag = PlayerStatusManager.Instance.getValue<bool>(PlayerStatusManager.PlayerStatus.firstTutorialScene);
+		bool firstTutorial = PlayerStatusManager.Instance.getValue<bool>(PlayerStatusManager.PlayerStatus.firstTutorialScene);
 		// On the first play the tutorial runs first, and LoadPage is stored as the scene to open
 		// after it.
-		if(flag)
+		if(firstTutorial)
 		{
 			PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.afterTutorialScene, SceneNames.LoadPage);
 			PlayerStatusManager.Instance.setValue(PlayerStatusManager.PlayerStatus.firstTutorialScene, false);

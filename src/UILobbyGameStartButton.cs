@@ -193,10 +193,10 @@ public class UILobbyGameStartButton : MonoBehaviour {
 
 
 			UIAtlas iconAtlas = null;	string spriteName = string.Empty;	int grade = 0;
-			string equipmentName = string.Empty;	string inventory = string.Empty;
+			string leftText = string.Empty;	string rightText = string.Empty;
 			CartonUnityHelper.CheckUIEquipmentIconInformation( inventoryItem, ref iconAtlas, ref spriteName, ref grade, 
-			                                                  ref equipmentName, ref inventory, false );
-			_itemsIcons[ pos ].UpdateIcon( iconAtlas, spriteName, grade, equipmentName, inventory);
+			                                                  ref leftText, ref rightText, false );
+			_itemsIcons[ pos ].UpdateIcon( iconAtlas, spriteName, grade, leftText, rightText);
 		}
 	}
 }

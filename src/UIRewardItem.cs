@@ -121,16 +121,16 @@ public class UIRewardItem : MonoBehaviour {
         UIAtlas atlas = null;
         string spriteName = string.Empty;
         int itemGrade = 0;
-        string itemName = string.Empty;
-        string itemDropCountText = string.Empty;
+        string leftText = string.Empty;
+        string rightText = string.Empty;
 
         CartonUnityHelper.CheckUIEquipmentIconInformation(
             _information.item,
             ref atlas,
             ref spriteName,
             ref itemGrade,
-            ref itemName,
-            ref itemDropCountText,
+            ref leftText,
+            ref rightText,
             false
             );
 
@@ -140,8 +140,8 @@ public class UIRewardItem : MonoBehaviour {
                 atlas,
                 spriteName,
                 itemGrade,
-                itemName,
-                itemDropCountText
+                leftText,
+                rightText
                 );
         }
     }

@@ -92,12 +92,12 @@ public class UiInventoryTooltip: MonoBehaviour {
 		UIAtlas	iconAtlas	= null;
 		string	spriteName	= string.Empty;
 		int		itemGrade	= 0;
-		string	highlightSpriteName	= string.Empty;
-		string gradeBackgroundSpriteName	= string.Empty;
-		CartonUnityHelper.CheckUIEquipmentIconInformation(item, ref iconAtlas, ref spriteName, ref itemGrade, ref highlightSpriteName, ref gradeBackgroundSpriteName, false);
+		string	leftText	= string.Empty;
+		string rightText	= string.Empty;
+		CartonUnityHelper.CheckUIEquipmentIconInformation(item, ref iconAtlas, ref spriteName, ref itemGrade, ref leftText, ref rightText, false);
 
 		if (uiCommonIcon != null) {
-			uiCommonIcon.UpdateIcon(iconAtlas, spriteName, itemGrade, highlightSpriteName, gradeBackgroundSpriteName);
+			uiCommonIcon.UpdateIcon(iconAtlas, spriteName, itemGrade, leftText, rightText);
 		}
 	}
 
@@ -148,17 +148,17 @@ public class UiInventoryTooltip: MonoBehaviour {
 		mousePos -= Camera.main.transform.localPosition;
 
 		if (backgroundSprite != null) {
-			Vector3 bottomRightPos = Camera.main.ViewportToWorldPoint(Vector3.one);
-			bottomRightPos -= Camera.main.transform.localPosition;
+			Vector3 topRightPos = Camera.main.ViewportToWorldPoint(Vector3.one);
+			topRightPos -= Camera.main.transform.localPosition;
 
 			// Clamps the tooltip so its right edge and its top stay within the viewport, with the
 			// 78 icon height included vertically.
-			if (mousePos.x > bottomRightPos.x - backgroundSprite.width) {
-				mousePos.x	= bottomRightPos.x - backgroundSprite.width;
+			if (mousePos.x > topRightPos.x - backgroundSprite.width) {
+				mousePos.x	= topRightPos.x - backgroundSprite.width;
 			}
 			int	equipmentHeight	= backgroundSprite.height + 78;
-			if (mousePos.y > bottomRightPos.y - equipmentHeight) {
-				mousePos.y	= bottomRightPos.y - equipmentHeight; 
+			if (mousePos.y > topRightPos.y - equipmentHeight) {
+				mousePos.y	= topRightPos.y - equipmentHeight; 
 			}
 			mousePos.y	+= equipmentHeight;
 		}

@@ -227,7 +227,7 @@ public class npcBulletPoolManager : MonoBehaviour
 	/// </summary>
 	void animationClipCaching()
 	{
-		tk2dSpriteAnimator animationClip = r_sharedBullet.GetComponent<tk2dSpriteAnimator>();
+		tk2dSpriteAnimator animator = r_sharedBullet.GetComponent<tk2dSpriteAnimator>();
 		
 		if( explosionClipList == null )
 			explosionClipList = new List<tk2dSpriteAnimationClip>();
@@ -238,7 +238,7 @@ public class npcBulletPoolManager : MonoBehaviour
 			// Resetting Length reuses one builder for every clip name.
 			sb.Length = 0;
 			sb.AppendFormat("{0}_Explosion", bulletColor );
-			explosionClipList.Add( animationClip.GetClipByName( sb.ToString()));
+			explosionClipList.Add( animator.GetClipByName( sb.ToString()));
 		}
 		
 		
@@ -256,7 +256,7 @@ public class npcBulletPoolManager : MonoBehaviour
 			{
 				sb.Length = 0;
 				sb.AppendFormat("R_{0}_{1}", bulletColor, bulletName);				
-				addClipList.Add( animationClip.GetClipByName( sb.ToString()));
+				addClipList.Add( animator.GetClipByName( sb.ToString()));
 			}
 			BulletClipList.Add( addClipList );
 		}

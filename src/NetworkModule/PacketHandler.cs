@@ -514,17 +514,17 @@ namespace NetworkModule
 
                             foreach (object value in insertItemList)
                             {
-                                // Each drop is five ints: type, index, uid, count and grade.
+                                // Each drop is five ints: type, uid, index, grade and count.
                                 // Entries that are not int arrays are skipped.
                                 int[] dropItem = value as int[];
                                 if(dropItem != null)
                                 {
                                     ItemType itemType = (ItemType)dropItem[0];
-                                    int itemIndex = dropItem[1];
-                                    int itemUid = dropItem[2];
-                                    int itemCount = dropItem[3];
-                                    int itemGrade = dropItem[4];
-                                    lobbyScene.uiRewardItemListMgr.Add(itemType, itemIndex, itemUid, itemCount, itemGrade);
+                                    int itemUid = dropItem[1];
+                                    int itemIndex = dropItem[2];
+                                    int itemGrade = dropItem[3];
+                                    int itemCount = dropItem[4];
+                                    lobbyScene.uiRewardItemListMgr.Add(itemType, itemUid, itemIndex, itemGrade, itemCount);
                                 }
                             }
                         }
@@ -553,15 +553,15 @@ namespace NetworkModule
                             if(dropItem != null)
                             {
                                 ItemType itemType = (ItemType)dropItem[0];
-                                int itemIndex = dropItem[1];
-                                int itemUid = dropItem[2];
-                                int itemCount = dropItem[3];
-                                int itemGrade = dropItem[4];
+                                int itemUid = dropItem[1];
+                                int itemIndex = dropItem[2];
+                                int itemGrade = dropItem[3];
+                                int itemCount = dropItem[4];
 
                                 RewardItemInformation iteminfo = new RewardItemInformation();
 
-                                InventoryBaseItem baseItem = UIInventory.Instance != null ? UIInventory.Instance.GetBaseItem(itemUid) : null;
-                                iteminfo.item = new InventoryGameItem(baseItem, itemType, itemIndex, itemUid, itemCount, itemGrade);
+                                InventoryBaseItem baseItem = UIInventory.Instance != null ? UIInventory.Instance.GetBaseItem(itemIndex) : null;
+                                iteminfo.item = new InventoryGameItem(baseItem, itemType, itemUid, itemIndex, itemGrade, itemCount);
 
                                 iteminfo.open = false;
 
