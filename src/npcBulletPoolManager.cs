@@ -86,7 +86,7 @@ public class npcBulletPoolManager : MonoBehaviour
 
     /// <summary>
     /// Builds the pattern settings used by R_DoubleBulletFire. All three use Blue, and only counts,
-    /// spread and repeats vary by difficulty. An unlisted difficulty leaves counts at their
+    /// spread, aiming and repeats vary by difficulty. An unlisted difficulty leaves counts at their
     /// defaults and adds no repeat support.
     /// </summary>
     void initDoubleData()

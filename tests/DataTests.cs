@@ -1,4 +1,4 @@
-// Jobs 31-34: asset bundles, server replies, player data from the replies, the UI effects.
+// Asset bundles, server replies, player data from the replies, the UI effects.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Tutorial and in-game jobs (26-30): tutorial pages, the stage run and its end, NPC bullets, PlayMaker actions, the object pool.
+// Tutorial and in-game tests: tutorial pages, the stage run and its end, NPC bullets, PlayMaker actions, the object pool.
 using System;
 using System.Linq;
 using HutongGames.PlayMaker;

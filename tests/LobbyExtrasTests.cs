@@ -1,4 +1,4 @@
-// Lobby jobs 14-22 (quests, attendance, stage choice, lobby items, catalogue, ranking name, ads, notices, Google Play),
+// Lobby tests (quests, attendance, stage choice, lobby items, catalogue, ranking name, ads, notices, Google Play),
 // played through the lobby the example builds, and the rules they rest on.
 using System;
 using System.Collections.Generic;

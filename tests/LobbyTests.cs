@@ -1,4 +1,5 @@
-// Lobby jobs 6-13 and 23-25, played through the lobby the example builds, and the rules they rest on.
+// Lobby tests (entry, reward settlement, equipment, inventory, weapon level-up, item menu, shop, cash purchase, message
+// boxes, AP timer, panels), played through the lobby the example builds, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;

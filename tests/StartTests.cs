@@ -1,4 +1,4 @@
-// Jobs 1-5: the start scene (title, start from the local save, new account, local data reset, back key).
+// The start scene (title, start from the local save, new account, local data reset, back key).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

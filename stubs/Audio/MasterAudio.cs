@@ -1,5 +1,5 @@
 // Stand-in for the MasterAudio plugin's BGM player. Not the real library: there is no sound device; it keeps
-// the playlists and which playlist and clip are playing.
+// the playlists and which playlist is playing.
 using System.Collections.Generic;
 
 public static class MasterAudio

@@ -1,6 +1,6 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): the action base, the FSM and its attributes.
 // A plain replacement written from the game's actions, not PlayMaker's code. Running an action
-// (OnEnter, then OnUpdate each frame until Finished, then OnExit) is the host's part.
+// (OnEnter, then OnUpdate each frame until Finished) is the host's part.
 using System;
 using UnityEngine;
 
