@@ -276,7 +276,7 @@ public class UIInventoryWeaponLevelup : UIInventoryOutsideItemManager
 		removeEquipList.Add(new int[] {
 			(int)ItemType.etc,
 			0,
-			1,
+			(int)PresentType.gold,
 			0,
 			cost
 		});

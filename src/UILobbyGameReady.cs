@@ -119,7 +119,7 @@ public class UILobbyGameReady : MonoBehaviour {
 		//소비한 로비 아이템 변경 내역 전송
 		var itemChnageList = new System.Collections.Generic.List<object>();
 		// Gold use is sent as its own entry, carrying the total gold spent on boost items.
-		itemChnageList.Add ( new int[] { (int)ItemType.etc, 0, 1, 0, PlayerStatusManager.Instance.usedGoldToBuyLobbyItem } ); //gold를 소비한 건 우선 따로 계산
+		itemChnageList.Add ( new int[] { (int)ItemType.etc, 0, (int)PresentType.gold, 0, PlayerStatusManager.Instance.usedGoldToBuyLobbyItem } ); //gold를 소비한 건 우선 따로 계산
 		int itemValue = 0;
 		for (int i = 0; i < PlayerStatusManager.Instance.purchasedLobbyItems.Length; i++) 
 		{
